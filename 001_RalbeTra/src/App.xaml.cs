@@ -121,7 +121,7 @@ namespace RalbeTra
             IoCProvider.Register<IGoogleAnalyticsService, GoogleAnalyticsService>();
             IoCProvider.Register<IApiService, ApiService>();
             IoCProvider.Register<IAppStartService, AppStartService>();
-            IoCProvider.Register<ICache, MonkeyCache>();
+            IoCProvider.Register<ICache, Services.Cache.MonkeyCache>();
             IoCProvider.Register<ICalendarService, CalendarService>();
             IoCProvider.Register<IDeviceInformation, DeviceInformation>();
             IoCProvider.Register<INavigationService, NavigationService>();

@@ -1,4 +1,3 @@
-using RalbeTra.Validators;
 using FluentValidation;
 
 namespace RalbeTra.Models

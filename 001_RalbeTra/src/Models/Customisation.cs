@@ -1,5 +1,4 @@
 using RalbeTra.Common;
-using RalbeTra.Validators;
 using FluentValidation;
 using Newtonsoft.Json;
 using RalbeTra.ViewModels.Base;

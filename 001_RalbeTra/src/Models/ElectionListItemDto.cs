@@ -1,6 +1,5 @@
 using RalbeTra.Common;
 using RalbeTra.Enumerations;
-using RalbeTra.Services.Elections;
 using System;
 
 namespace RalbeTra.Models

@@ -1,5 +1,4 @@
 using RalbeTra.Common;
-using RalbeTra.Interfaces;
 using Refit;
 
 namespace RalbeTra.Models

@@ -1,5 +1,6 @@
 using RalbeTra.Models;
 using Xamarin.Forms;
+using Tab = RalbeTra.Models.Tab;
 
 namespace RalbeTra.TemplateSelectors
 {

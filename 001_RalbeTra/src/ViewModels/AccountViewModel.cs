@@ -2,7 +2,6 @@ using AsyncAwaitBestPractices.MVVM;
 using System;
 using System.Threading.Tasks;
 using RalbeTra.Common;
-using RalbeTra.Common.Constants;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Application;

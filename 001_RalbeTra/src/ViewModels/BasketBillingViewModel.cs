@@ -1,6 +1,5 @@
 using AsyncAwaitBestPractices.MVVM;
 using RalbeTra.Common;
-using RalbeTra.Common.Constants;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Application;
@@ -148,7 +147,7 @@ namespace RalbeTra.ViewModels
             get => country;
             // The state code only applies to the US: any other country clears it and hides the
             // field.
-            set => SetProperty(ref country, value, () =>
+            set => SetProperty(ref country, value, onChanged: () =>
             {
                 if (value.Code != "US")
                 {

@@ -135,7 +135,7 @@ namespace RalbeTra.ViewModels
                     });
 
                     // A null result is treated as failure and shows a popup with a null message.
-                    if (result?.Status == ApiStatus.Success)
+                    if ((ApiStatus?)result?.Status == ApiStatus.Success)
                     {
                         await ShowNextViewModel(fromCustomisation: true);
                     }

@@ -10,7 +10,6 @@ using RalbeTra.Services.Basket;
 using RalbeTra.Services.Cache;
 using AsyncAwaitBestPractices.MVVM;
 using RalbeTra.ViewModels.Base;
-using RalbeTra.Validation.Rules;
 using RalbeTra.Validation;
 
 namespace RalbeTra.ViewModels

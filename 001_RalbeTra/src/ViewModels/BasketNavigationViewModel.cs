@@ -35,7 +35,7 @@ namespace RalbeTra.ViewModels
             {
                 // force: true re-reads the basket so the status reflects what the previous step
                 // just submitted.
-                BasketResponse basketEntity = await basketService.LoadBasket(force: true).ConfigureAwait(false);
+                BasketResponse basketEntity = await basketService.LoadBasket(forceRefresh: true).ConfigureAwait(false);
 
                 // A null basket leads to no navigation at all; the user stays on the current page.
                 if (basketEntity.Basket != null)

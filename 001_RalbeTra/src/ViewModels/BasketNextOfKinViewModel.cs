@@ -73,7 +73,7 @@ namespace RalbeTra.ViewModels
         public string Name
         {
             get => name;
-            set => SetProperty(ref name, value, callback: CanExecuteCommand);
+            set => SetProperty(ref name, value, onChanged: CanExecuteCommand);
         }
 
         public string RelationshipLabel
@@ -91,7 +91,7 @@ namespace RalbeTra.ViewModels
         public string Relationship
         {
             get => relationship;
-            set => SetProperty(ref relationship, value, callback: CanExecuteCommand);
+            set => SetProperty(ref relationship, value, onChanged: CanExecuteCommand);
         }
 
         public string NumberLabel
@@ -109,7 +109,7 @@ namespace RalbeTra.ViewModels
         public string Number
         {
             get => number;
-            set => SetProperty(ref number, value, callback: CanExecuteCommand);
+            set => SetProperty(ref number, value, onChanged: CanExecuteCommand);
         }
 
         public string EmailLabel
@@ -129,7 +129,7 @@ namespace RalbeTra.ViewModels
         public string Email
         {
             get => email;
-            set => SetProperty(ref email, value, callback: CanExecuteCommand);
+            set => SetProperty(ref email, value, onChanged: CanExecuteCommand);
         }
 
         public string IntroText

@@ -127,9 +127,9 @@ namespace RalbeTra.ViewModels
 					});
 					BasketResponse BasketResponse = await basketService.SynchroniseBasket(result.Basket).ConfigureAwait(continueOnCapturedContext: false);
 					BasketItem basketItem = BasketResponse.Basket.Items.FirstOrDefault((BasketItem i) => i.ProductId == productId);
-					if (basketItem.Status == BasketStatusCode.Success)
+					if (basketItem.Status == BasketStatusCode.Ok)
 					{
-						await SetResultAndClose(result: true);
+						await SetResultAndClose(output: true);
 					}
 					else if (basketItem.Status == BasketStatusCode.RequirementsNotMet)
 					{
@@ -164,7 +164,7 @@ namespace RalbeTra.ViewModels
 
 		internal async Task ExecuteCancelCommand()
 		{
-			await SetResultAndClose(result: false);
+			await SetResultAndClose(output: false);
 		}
 	}
 }

@@ -186,6 +186,20 @@ namespace RalbeTra.ViewModels
 			await SynchroniseBasketItems();
 		}
 
+		/// <summary>
+		/// Shows the basket the server returned: its lines, total and item count. Checkout is
+		/// re-checked because it depends on there being lines.
+		/// </summary>
+		private void BindBasket(BasketResponse basketResponse)
+		{
+			var basket = basketResponse?.Basket;
+			BasketItems = basket?.Items ?? new List<BasketItem>();
+			Total = basket?.Total;
+			BasketHasItems = basket?.ItemCount > 0;
+			BasketQuantity = basket?.ItemCount ?? 0;
+			CheckoutCommand.RaiseCanExecuteChanged();
+		}
+
 		private async Task RefreshBasket()
 		{
 			BusyMessage = AppResources.Waiting_General;

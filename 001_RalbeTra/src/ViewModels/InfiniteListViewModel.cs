@@ -62,7 +62,7 @@ namespace RalbeTra.ViewModels
         public bool IsSearchVisible
         {
             get { return isSearchVisible; }
-            set { SetProperty(ref isSearchVisible, value, OnIsSearchVisibleChanged); }
+            set { SetProperty(ref isSearchVisible, value, onChanged: OnIsSearchVisibleChanged); }
         }
 
         public AsyncCommand<TListType> ItemSelectedCommand { get; }

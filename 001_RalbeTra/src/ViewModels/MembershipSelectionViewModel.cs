@@ -152,6 +152,14 @@ namespace RalbeTra.ViewModels
                 AddToBasketCommand.RaiseCanExecuteChanged();
             }
         }
+
+        /// <summary>
+        /// A failed background basket sync is reported, not shown.
+        /// </summary>
+        void OnViewAppearingFireAndForgetException(System.Exception ex)
+        {
+            analyticsService.TrackException(ex);
+        }
         #endregion
     }
 }

@@ -1,7 +1,6 @@
 using AsyncAwaitBestPractices.MVVM;
 using Newtonsoft.Json;
 using RalbeTra.Common;
-using RalbeTra.Interfaces;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Content;
@@ -13,6 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Tab = RalbeTra.Models.Tab;
 
 namespace RalbeTra.ViewModels
 {

@@ -1,6 +1,5 @@
 using RalbeTra.Common;
 using RalbeTra.Enumerations;
-using RalbeTra.Extensions;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Basket;

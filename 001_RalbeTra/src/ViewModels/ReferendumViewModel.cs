@@ -2,7 +2,6 @@ using AsyncAwaitBestPractices;
 using AsyncAwaitBestPractices.MVVM;
 using RalbeTra.Common;
 using RalbeTra.Enumerations;
-using RalbeTra.Infrastructure;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Cache;

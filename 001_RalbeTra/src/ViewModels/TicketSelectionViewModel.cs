@@ -1,9 +1,9 @@
 using AsyncAwaitBestPractices.MVVM;
 using RalbeTra.Common;
+using RalbeTra.Enumerations;
 using RalbeTra.Models;
 using RalbeTra.Services.Analytic;
 using RalbeTra.Services.Basket;
-using RalbeTra.Services.ServicesInterface;
 using RalbeTra.ViewModels.Base;
 using System;
 using System.Collections.Generic;
@@ -121,7 +121,7 @@ namespace RalbeTra.ViewModels
                     var response = await basketService.SynchroniseBasket(basketEntity.Basket).ConfigureAwait(false);
 
                     //Show the result of the basket synchronisation
-                    var outcome = response?.Basket?.Items?.Any(p => p.Status != ResponseError.Success);
+                    var outcome = response?.Basket?.Items?.Any(p => p.Status != BasketStatusCode.Ok);
 
                     // A null response or item list leaves outcome null, which counts as false. The
                     // popup shows only when at least one item's status is not Success.

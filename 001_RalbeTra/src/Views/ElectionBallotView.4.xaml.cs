@@ -10,23 +10,6 @@ namespace RalbeTra.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ElectionBallotView : BasePage
 	{
-		protected override void OnAppearing()
-		{
-			// The name is checked for null here because ItalicMutation is called on it without a
-			// null guard.
-			if (Images.Any() && BindingContext is ElectionBallotViewModel viewModel && viewModel.Slate?.Name != null)
-			{
-                var text = viewModel.Slate?.Name.ItalicMutation();
-                Title = text;
-			}
-
-            base.OnAppearing();
-        }
-        public ElectionBallotView()
-		{
-			InitializeComponent();
-		}
-
 		private object FindStaticResource(string key)
 		{
 			if (Resources != null && Resources.TryGetValue(key, out var value))
@@ -106,10 +89,10 @@ namespace RalbeTra.Views
 			manifestoLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("HasManifesto"));
 			// The item's own binding context is the candidate, so page-level properties are read
 			// through the page's BindingContext instead.
-			manifestoLabel.SetBinding(Label.TextProperty, new Binding("BindingContext.ManifestoCommandLabel", source: electionBallotView));
+			manifestoLabel.SetBinding(Label.TextProperty, new Binding("BindingContext.ManifestoCommandLabel", source: this));
 			manifestoLabel.SetDynamicResource(Label.TextColorProperty, "AccentColour");
 			var manifestoTap = new TapGestureRecognizer();
-			manifestoTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ManifestoCommand", source: electionBallotView));
+			manifestoTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ManifestoCommand", source: this));
 			// The "." path passes the whole candidate object as the command parameter, so the
 			// command knows which one was tapped.
 			manifestoTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
@@ -133,11 +116,11 @@ namespace RalbeTra.Views
 			selectButton.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Selected", converter: (IValueConverter)FindStaticResource("BoolColourConverter")));
 			// Visibility follows the page's IsBallot flag rather than the candidate, so every
 			// select button shows or hides together.
-			selectButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsBallot", source: electionBallotView));
+			selectButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsBallot", source: this));
 			var selectTap = new TapGestureRecognizer();
 			// The command lives on the page's view model; the candidate is passed through
 			// CommandParameter below.
-			selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectCandidateCommand", source: electionBallotView));
+			selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectCandidateCommand", source: this));
 			selectTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 			selectButton.GestureRecognizers.Add(selectTap);
 			selectButton.Behaviors.Add(new ViewTappedButtonBehavior());

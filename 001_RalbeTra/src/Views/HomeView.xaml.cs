@@ -1,8 +1,5 @@
 using RalbeTra.Controls;
-using RalbeTra.Model;
 using RalbeTra.ViewModels;
-using RalbeTra.ViewModels.Interfaces;
-using RalbeTra.Views.Interfaces;
 using Xamarin.Forms;
 
 namespace RalbeTra.Views

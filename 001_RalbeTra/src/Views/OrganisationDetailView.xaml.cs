@@ -4,6 +4,7 @@ using RalbeTra.Controls;
 using Xamarin.Forms;
 using System.ComponentModel;
 using RalbeTra.Models;
+using Tab = RalbeTra.Models.Tab;
 
 namespace RalbeTra.Views
 {

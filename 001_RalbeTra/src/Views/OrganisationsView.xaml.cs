@@ -1,7 +1,6 @@
 using RalbeTra.Behaviors;
 using RalbeTra.Controls;
 using RalbeTra.Fonts;
-using RalbeTra.Helpers;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;

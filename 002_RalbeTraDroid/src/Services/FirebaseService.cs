@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Net;
 using Android.OS;
-using Android.Locations;
 using Xamarin.Forms;
 using System;
 using Firebase.Messaging;

@@ -20,6 +20,8 @@ namespace RalbeTra.Droid.WhiteLabel
             // copy.
             intent.AddFlags(ActivityFlags.ClearTop);
             intent.AddFlags(ActivityFlags.SingleTop);
+            // A link that opened the app travels on to MainActivity.
+            intent.SetData(Intent.Data);
             StartActivity(intent);
             Finish();
         }

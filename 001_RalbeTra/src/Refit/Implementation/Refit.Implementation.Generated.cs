@@ -26,7 +26,7 @@ namespace Refit.Implementation {
     [global::RalbeTraRefitInternalGenerated.Preserve]
     [global::System.Reflection.Obfuscation(Exclude=true)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    internal static class Generated
+    internal static class GeneratedRalbeTra
     {
         /// <inheritdoc />
         [ExcludeFromCodeCoverage]

@@ -17,7 +17,7 @@ namespace RalbeTra.Services.Analytic
         {
             // A null parameter set is replaced with an empty one before the event is sent.
             parameters = parameters ?? new Dictionary<string, string>();
-            Analytics.TrackEvent(eventName, TrimLongParameters(parameters));
+            Microsoft.AppCenter.Analytics.Analytics.TrackEvent(eventName, TrimLongParameters(parameters));
         }
 
         public void Track(Exception exception, string message)

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Refit;
 using RalbeTra.Models;
-using RalbeTra.Services.Api.ApiModels;
 
 namespace RalbeTra.Services.Api
 {

@@ -13,13 +13,13 @@ namespace RalbeTra.Services.Api
     public interface IBasketApi
     {
         [Get("/basket")]
-        Task<ApiResponse<Basket>> GetBasket();
+        Task<ApiResponse<Models.Basket>> GetBasket();
 
         /// <summary>
         /// GET and POST share the /basket path. The POST sends the whole basket to synchronise it.
         /// </summary>
         [Post("/basket")]
-        Task<ApiResponse<Basket>> SynchroniseBasket([Body]SynchroniseBasketRequest basket);
+        Task<ApiResponse<Models.Basket>> SynchroniseBasket([Body]SynchroniseBasketRequest basket);
 
         [Get("/basket/requirements/{productId}")]
         Task<ApiResponse<ProductRequirementsResponse>> GetProductRequirements(int productId);

@@ -26,10 +26,10 @@ namespace RalbeTra.Services.Api
         Task<HttpResponseMessage> GetRegistrationHelpUrl();
 
         [Post("/members/credentials")]
-        Task<ApiResponse<SessionResponse>> Login([Body] Member member);
+        Task<ApiResponse<SessionResponse>> Login([Body] Models.Member member);
 
         [Post("/members/logout")]
-        Task<HttpResponseMessage> Logout([Body]Member member);
+        Task<HttpResponseMessage> Logout([Body] Models.Member member);
 
         [Get("/members/details")]
         Task<ApiResponse<MemberDetails>> MemberDetails();
@@ -41,7 +41,7 @@ namespace RalbeTra.Services.Api
         Task<ApiResponse<MembershipHistoryListItemsResponse>> MembershipList();
 
         [Post("/members/preregister")]
-        Task<ApiResponse<SessionResponse>> PreRegister([Body] Member member);
+        Task<ApiResponse<SessionResponse>> PreRegister([Body] Models.Member member);
 
         [Post("/registration/requestinvitation")]
         Task<ApiResponse<RequestInviteResponse>> RequestInvite([Body] InviteRequest inviteRequest);

@@ -5,7 +5,6 @@ using FluentValidation;
 using MonkeyCache;
 using Newtonsoft.Json;
 using RalbeTra.Models;
-using RalbeTra.Resources;
 using RalbeTra.Services.Api;
 using RalbeTra.Services.Cache;
 using TinyIoC;

@@ -70,7 +70,7 @@ namespace RalbeTra.Services.Basket
             {
                 // A failed response may still carry a basket in its body; IsSuccess=false tells
                 // the caller it is not confirmed.
-                var content = await apiContent.Error.GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
+                var content = await ((ApiException)apiContent.Error).GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
                 
                 basketResponse.IsSuccess = false;
                 basketResponse.Basket = content;
@@ -276,7 +276,7 @@ namespace RalbeTra.Services.Basket
                     throw apiContent.Error;
                 }
 
-                var content = await apiContent.Error.GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
+                var content = await ((ApiException)apiContent.Error).GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
                 
                 basketResponse.IsSuccess = false;
                 basketResponse.Basket = content;

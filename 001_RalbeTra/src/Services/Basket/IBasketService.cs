@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MonkeyCache;
 using Newtonsoft.Json;
 using RalbeTra.Models;
-using RalbeTra.Resources;
 using RalbeTra.Services.Api;
 using RalbeTra.Services.Cache;
 using TinyIoC;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using RalbeTra.Extensions;
 using RalbeTra.Models;
 using RalbeTra.Services.Api;
 using TinyIoC;

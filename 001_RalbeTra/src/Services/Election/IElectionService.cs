@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using FluentValidation;
-using RalbeTra.Extensions;
 using RalbeTra.Models;
 using RalbeTra.Services.Api;
 using TinyIoC;

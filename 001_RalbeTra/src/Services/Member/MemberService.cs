@@ -171,7 +171,7 @@ namespace RalbeTra.Services.Member
             }
             else if (apiContent.StatusCode == HttpStatusCode.BadRequest)
             {
-                result.ErrorMessage = apiContent.Error.Content;
+                result.ErrorMessage = ((ApiException)apiContent.Error).Content;
                 result.Success = false;
 
                 return result;
@@ -239,9 +239,9 @@ namespace RalbeTra.Services.Member
             {
                 // A 401 with a body surfaces the server text as the message. Every other failure
                 // gets the generic registration error.
-                if (apiContent.Error.HasContent)
+                if (((ApiException)apiContent.Error).HasContent)
                 {
-                    throw new Exception(apiContent.Error.Content);
+                    throw new Exception(((ApiException)apiContent.Error).Content);
                 }
             }
 
@@ -277,7 +277,7 @@ namespace RalbeTra.Services.Member
             {
                 // A 401 still returns a response, read from the error body, so the caller can show
                 // why the invite was refused.
-                return await apiContent?.Error.GetContentAsAsync<RequestInviteResponse>();
+                return await ((ApiException)apiContent?.Error).GetContentAsAsync<RequestInviteResponse>();
             }
 
             throw apiContent.Error;

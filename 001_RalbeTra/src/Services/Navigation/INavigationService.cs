@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using RalbeTra.Resources;
 using RalbeTra.ViewModels.Base;
 
 namespace RalbeTra.Services.Navigation

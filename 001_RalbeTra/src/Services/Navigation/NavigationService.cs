@@ -43,7 +43,7 @@ namespace RalbeTra.Services.Navigation
             PopupNavigation.Instance.Popped += Instance_Popped;
         }
 
-        protected Application CurrentApplication => Application.Current;
+        protected Xamarin.Forms.Application CurrentApplication => Xamarin.Forms.Application.Current;
 
         /// <summary>
         /// Set only by the popup Popping and Popped handlers below.

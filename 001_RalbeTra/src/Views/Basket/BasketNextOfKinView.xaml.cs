@@ -1,5 +1,3 @@
-using RalbeTra.Binders;
-using RalbeTra.ViewModels.Basket;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,5 @@
 using RalbeTra.Controls;
-using RalbeTra.Helpers;
-using RalbeTra.Resources;
 using RalbeTra.Services.Navigation;
-using RalbeTra.ViewModels.Catalogue;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

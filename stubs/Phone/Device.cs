@@ -1,0 +1,233 @@
+// Stand-in for the phone itself: launches the app's MainLauncher activity, plays its renderer
+// (pages appear and disappear, lists show their items, web views load their pages) and its touch
+// screen, and waits for the app to settle before drawing the screen.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Runtime;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace PhoneStandIn
+{
+    public sealed class Device : IDisposable
+    {
+        static int requestsInFlight;
+        static readonly HttpClient web = new HttpClient();
+
+        readonly Screen screen = new Screen();
+        readonly List<string> lines = new List<string>();
+        Page appeared;
+
+        static Device()
+        {
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                            Interlocked.Increment(ref requestsInFlight);
+                        else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                            Interlocked.Decrement(ref requestsInFlight);
+                    }), name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+            }));
+        }
+
+        /// <summary>A phone whose storage is the given folder, with the app not yet started.</summary>
+        public Device(string dataDirectory)
+        {
+            Directory.CreateDirectory(dataDirectory);
+            Phone.DataDirectory = dataDirectory;
+            Phone.NetworkOn = true;
+            Phone.Reported += OnReported;
+            screen.LoadPage = LoadWebPage;
+        }
+
+        /// <summary>Everything the device reported, in order (the `device:` lines).</summary>
+        public IReadOnlyList<string> Lines
+        {
+            get
+            {
+                lock (lines)
+                    return lines.ToList();
+            }
+        }
+
+        public event Action<string> Reported;
+
+        /// <summary>Starts the app as the launcher does, or as a tapped link does, and returns the first screen.</summary>
+        public string Start(string link = null)
+        {
+            Phone.MainThread.Send(() => ActivityStack.Launch(typeof(RalbeTra.Droid.WhiteLabel.SplashScreenActivity).Assembly, link));
+            return Settle();
+        }
+
+        /// <summary>Carries out one command as the phone's user and returns the screen after it.</summary>
+        public string Run(string command)
+        {
+            var space = command.IndexOf(' ');
+            var verb = space < 0 ? command : command.Substring(0, space);
+            var rest = space < 0 ? string.Empty : command.Substring(space + 1).Trim();
+            string error = null;
+            Phone.MainThread.Send(() => error = Perform(verb, rest));
+            if (error != null)
+                return error;
+            return Settle();
+        }
+
+        string Perform(string verb, string rest)
+        {
+            switch (verb)
+            {
+                case "screen":
+                    return null;
+                case "tap":
+                    return screen.Tap(rest);
+                case "type":
+                    return WithNumber(rest, (n, text) => screen.Type(n, text));
+                case "pick":
+                    return WithNumber(rest, (n, text) => screen.Pick(n, text));
+                case "toggle":
+                    return WithNumber(rest, (n, text) => screen.Toggle(n));
+                case "item":
+                    return WithNumber(rest, (n, text) => screen.Item(n));
+                case "back":
+                    ActivityStack.Back();
+                    return null;
+                case "menu":
+                    if (Application.Current?.MainPage is FlyoutPage flyout)
+                    {
+                        flyout.IsPresented = true;
+                        return null;
+                    }
+                    return "there is no menu on this screen";
+                case "link":
+                    ActivityStack.Launch(typeof(RalbeTra.Droid.WhiteLabel.SplashScreenActivity).Assembly, rest);
+                    return null;
+                case "scan":
+                    return screen.Scan(rest);
+                case "network":
+                    Phone.NetworkOn = rest == "on";
+                    return null;
+                default:
+                    return "unknown command: " + verb;
+            }
+        }
+
+        static string WithNumber(string rest, Func<int, string, string> action)
+        {
+            var space = rest.IndexOf(' ');
+            var number = space < 0 ? rest : rest.Substring(0, space);
+            if (!int.TryParse(number, out var n))
+                return "a number is needed: " + rest;
+            return action(n, space < 0 ? string.Empty : rest.Substring(space + 1));
+        }
+
+        /// <summary>
+        /// Waits until the main thread has been idle, with no request in flight, and two drawings
+        /// of the screen in a row are the same; the renderer's work (appearing pages, list paging,
+        /// web pages) is done on each drawing.
+        /// </summary>
+        string Settle()
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            string last = null;
+            while (DateTime.UtcNow < deadline)
+            {
+                while (DateTime.UtcNow < deadline && (Phone.MainThread.IdleMilliseconds < 150 || Volatile.Read(ref requestsInFlight) > 0))
+                    Thread.Sleep(20);
+                string drawn = null;
+                Phone.MainThread.Send(() =>
+                {
+                    UpdateAppearing();
+                    drawn = screen.Draw();
+                });
+                if (drawn == last)
+                    return drawn;
+                last = drawn;
+                Thread.Sleep(150);
+            }
+            return last;
+        }
+
+        /// <summary>As Android's renderers do, the page on show gets Appearing and the one it replaced Disappearing.</summary>
+        void UpdateAppearing()
+        {
+            var page = Screen.ShownPage();
+            if (page == appeared)
+                return;
+            appeared?.SendDisappearing();
+            appeared = page;
+            page?.SendAppearing();
+        }
+
+        Task<(string, string)> LoadWebPage(string url)
+        {
+            Interlocked.Increment(ref requestsInFlight);
+            return Task.Run(async () =>
+            {
+                try
+                {
+                    if (!Phone.NetworkOn)
+                        return ((string)null, "no network connection");
+                    var response = await web.GetAsync(url);
+                    var html = await response.Content.ReadAsStringAsync();
+                    return response.IsSuccessStatusCode ? (html, (string)null) : (html, $"{(int)response.StatusCode} {response.ReasonPhrase}");
+                }
+                catch (Exception ex)
+                {
+                    return ((string)null, ex.Message);
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref requestsInFlight);
+                }
+            });
+        }
+
+        void OnReported(string line)
+        {
+            lock (lines)
+                lines.Add(line);
+            Reported?.Invoke(line);
+        }
+
+        /// <summary>Closes the app: activities finish, popups close, the application goes.</summary>
+        public void Dispose()
+        {
+            Phone.MainThread.Send(() =>
+            {
+                appeared?.SendDisappearing();
+                foreach (var activity in ActivityStack.Activities.Reverse())
+                    activity.Finish();
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAllAsync(false);
+                Application.Current = null;
+            });
+            Phone.Reported -= OnReported;
+        }
+
+        sealed class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+
+            public Observer(Action<T> next) => this.next = next;
+
+            public void OnNext(T value) => next(value);
+
+            public void OnError(Exception error)
+            {
+            }
+
+            public void OnCompleted()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the phone itself: reads one command a line on standard input, carries it out on
+// the app and prints the screen as text once the app has settled.
+using System;
+using System.IO;
+
+namespace PhoneStandIn
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string data = null, link = null;
+            for (var i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--data")
+                    data = args[i + 1];
+                else if (args[i] == "--link")
+                    link = args[i + 1];
+            }
+
+            var device = new Device(data ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ralbetra-phone"));
+            device.Reported += line => Console.WriteLine("device: " + line);
+            Console.WriteLine(device.Start(link));
+
+            string command;
+            while ((command = Console.ReadLine()) != null)
+            {
+                command = command.Trim();
+                if (command.Length == 0)
+                    continue;
+                if (command == "quit")
+                    break;
+                Console.WriteLine(device.Run(command));
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,188 @@
+// Stands in for Rg.Plugins.Popup's PopupNavigation: the one popup stack of the app.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+using Rg.Plugins.Popup.Contracts;
+using Rg.Plugins.Popup.Events;
+using Rg.Plugins.Popup.Pages;
+
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Services
+{
+    public static class PopupNavigation
+    {
+        private static readonly Lazy<IPopupNavigation> _instance =
+            new Lazy<IPopupNavigation>(() => new PopupNavigationImplementation());
+
+        public static IPopupNavigation Instance => _instance.Value;
+    }
+
+    /// <summary>
+    /// Stack changes run on the Forms main thread when Forms has one (Device.PlatformServices set
+    /// and the caller is elsewhere), otherwise on the caller's thread. A pushed page gets the
+    /// application as its parent, so its DynamicResource and StaticResource lookups reach the
+    /// app's resources, and gets its Appearing; a removed one gets Disappearing and loses its
+    /// parent. No time passes for animations.
+    /// </summary>
+    internal sealed class PopupNavigationImplementation : IPopupNavigation
+    {
+        private readonly object _lock = new object();
+        private readonly List<PopupPage> _stack = new List<PopupPage>();
+
+        public event EventHandler<PopupNavigationEventArgs> Popping;
+
+        public event EventHandler<PopupNavigationEventArgs> Popped;
+
+        public IReadOnlyList<PopupPage> PopupStack
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    return _stack.ToArray();
+                }
+            }
+        }
+
+        public Task PushAsync(PopupPage page, bool animate = true)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+
+            return OnMainThread(() =>
+            {
+                lock (_lock)
+                {
+                    if (_stack.Contains(page))
+                    {
+                        throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before pushing it again.");
+                    }
+
+                    _stack.Add(page);
+                }
+
+                page.Parent = Application.Current;
+                page.SendAppearing();
+            });
+        }
+
+        public Task PopAsync(bool animate = true)
+        {
+            return OnMainThread(() =>
+            {
+                PopupPage page;
+                lock (_lock)
+                {
+                    if (_stack.Count == 0)
+                    {
+                        throw new InvalidOperationException("There is no page in PopupStack.");
+                    }
+
+                    page = _stack[_stack.Count - 1];
+                }
+
+                Remove(page, animate);
+            });
+        }
+
+        public Task PopAllAsync(bool animate = true)
+        {
+            return OnMainThread(() =>
+            {
+                while (true)
+                {
+                    PopupPage page;
+                    lock (_lock)
+                    {
+                        if (_stack.Count == 0)
+                        {
+                            return;
+                        }
+
+                        page = _stack[_stack.Count - 1];
+                    }
+
+                    Remove(page, animate);
+                }
+            });
+        }
+
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+
+            return OnMainThread(() =>
+            {
+                lock (_lock)
+                {
+                    if (!_stack.Contains(page))
+                    {
+                        throw new InvalidOperationException("The page has not been pushed yet or has been removed already.");
+                    }
+                }
+
+                Remove(page, animate);
+            });
+        }
+
+        private void Remove(PopupPage page, bool animate)
+        {
+            var args = new PopupNavigationEventArgs(page, animate);
+
+            Popping?.Invoke(this, args);
+
+            lock (_lock)
+            {
+                _stack.Remove(page);
+            }
+
+            try
+            {
+                page.SendDisappearing();
+            }
+            finally
+            {
+                page.Parent = null;
+                Popped?.Invoke(this, args);
+            }
+        }
+
+        private static Task OnMainThread(Action action)
+        {
+            if (IsInvokeRequired())
+            {
+                return Device.InvokeOnMainThreadAsync(action);
+            }
+
+            try
+            {
+                action();
+                return Task.CompletedTask;
+            }
+            catch (Exception ex)
+            {
+                return Task.FromException(ex);
+            }
+        }
+
+        private static bool IsInvokeRequired()
+        {
+            try
+            {
+                return Device.IsInvokeRequired;
+            }
+            catch (Exception)
+            {
+                // Forms.Init has not run: there is no main thread to go to.
+                return false;
+            }
+        }
+    }
+}
