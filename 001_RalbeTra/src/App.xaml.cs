@@ -106,7 +106,7 @@ namespace RalbeTra
             }
             else if (Settings.DeviceGuid == Guid.Empty)
             {
-                await navigationService.NavigateToAsync<RequestInviteViewModel>();
+                await navigationService.NavigateToAsync<InstitutionSelectViewModel>();
             }
             else
             {

@@ -88,8 +88,8 @@ namespace Api
             ApplicationEndpoints.Map(app, store);   // /application/settings, /settings/countries, /menu, /home
             MemberEndpoints.Map(app, store);        // /registration/*, /sso/login, /members/*
             ContentEndpoints.Map(app, store);       // /news, /events, /organisations
-            // ShopEndpoints.Map(app, store);
-            // VotingEndpoints.Map(app, store);
+            ShopEndpoints.Map(app, store);          // /shop, /basket, /payments, /billing/{paymentId} (no Api-Key needed)
+            VotingEndpoints.Map(app, store);         // /voting (elections and referendums), /pages/manifesto/{candidateId}
         }
 
         static string DefaultDataFile()

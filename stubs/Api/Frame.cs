@@ -19,10 +19,11 @@ namespace Api
         const string MemberItem = "api.member";
 
         /// <summary>
-        /// Paths a web view or browser opens without the app's headers: no Api-Key needed.
+        /// Paths a web view or browser opens without the app's headers: no Api-Key needed (/billing/: the
+        /// payment stand-in pages, ShopEndpoints).
         /// "/" answers a plain "ok" so scripts can wait until the server is up.
         /// </summary>
-        static readonly string[] OpenPrefixes = { "/pages/", "/images/", "/sso/" };
+        static readonly string[] OpenPrefixes = { "/pages/", "/images/", "/sso/", "/billing/" };
 
         public static bool IsOpenPath(string path) =>
             path == "/" || OpenPrefixes.Any(p => path.StartsWith(p, StringComparison.OrdinalIgnoreCase));

@@ -155,8 +155,13 @@ namespace PanCardView
 
             ItemsCount = _itemViews.Count;
 
-            // Keeps the index within the new count without disturbing a binding on it.
-            CoerceValue(SelectedIndexProperty);
+            // Keeps the index within the new count.
+            var index = CoerceIndex(SelectedIndex);
+            if (index != SelectedIndex)
+            {
+                SelectedIndex = index;
+            }
+
             UpdateCurrentView();
         }
 

@@ -140,8 +140,13 @@ namespace PhoneStandIn
             string last = null;
             while (DateTime.UtcNow < deadline)
             {
-                while (DateTime.UtcNow < deadline && (Phone.MainThread.IdleMilliseconds < 150 || Volatile.Read(ref requestsInFlight) > 0))
+                var quietSince = DateTime.UtcNow;
+                while (DateTime.UtcNow < deadline && DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(150))
+                {
                     Thread.Sleep(20);
+                    if (Phone.MainThread.IdleMilliseconds < 150 || Volatile.Read(ref requestsInFlight) > 0 || BackgroundWorkers() > 0)
+                        quietSince = DateTime.UtcNow;
+                }
                 string drawn = null;
                 Phone.MainThread.Send(() =>
                 {
@@ -155,6 +160,21 @@ namespace PhoneStandIn
             }
             return last;
         }
+
+        /// <summary>
+        /// Thread-pool threads at work, other than the one waiting here and those that never
+        /// finish (the fewest ever seen busy stand for a host's own long-running threads).
+        /// </summary>
+        static int BackgroundWorkers()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            var busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
+            fewestBusy = Math.Min(fewestBusy, busy);
+            return busy - fewestBusy;
+        }
+
+        static int fewestBusy = int.MaxValue;
 
         /// <summary>As Android's renderers do, the page on show gets Appearing and the one it replaced Disappearing.</summary>
         void UpdateAppearing()

@@ -45,7 +45,7 @@ namespace RalbeTra.ViewModels
 			}
 			set
 			{
-				SetProperty(ref confirmNewPin, value, "ConfirmNewPin");
+				SetProperty(ref confirmNewPin, value, "ConfirmNewPin", () => ChangePinCommand.RaiseCanExecuteChanged());
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace RalbeTra.ViewModels
 			}
 			set
 			{
-				SetProperty(ref currentPin, value, "CurrentPin");
+				SetProperty(ref currentPin, value, "CurrentPin", () => ChangePinCommand.RaiseCanExecuteChanged());
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace RalbeTra.ViewModels
 			}
 			set
 			{
-				SetProperty(ref newPin, value, "NewPin");
+				SetProperty(ref newPin, value, "NewPin", () => ChangePinCommand.RaiseCanExecuteChanged());
 			}
 		}
 

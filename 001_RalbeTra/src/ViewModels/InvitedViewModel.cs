@@ -121,6 +121,7 @@ namespace RalbeTra.ViewModels
         public string ConfirmPin
         {
             get => confirmPin;
+            set => SetProperty(ref confirmPin, value, nameof(ConfirmPin), () => ContinueCommand.RaiseCanExecuteChanged());
         }
 
         /// <summary>
@@ -188,6 +189,7 @@ namespace RalbeTra.ViewModels
         public string MobileNumber
         {
             get => mobileNumber;
+            set => SetProperty(ref mobileNumber, value);
         }
 
         /// <summary>
@@ -223,6 +225,7 @@ namespace RalbeTra.ViewModels
         public string Pin
         {
             get => pin;
+            set => SetProperty(ref pin, value, nameof(Pin), () => ContinueCommand.RaiseCanExecuteChanged());
         }
 
         /// <summary>
@@ -319,6 +322,11 @@ namespace RalbeTra.ViewModels
         /// <returns></returns>
         public override async Task InitialiseAsync(ParameterInvite parameter)
         {
+            // A link names the institution it was sent for; its settings and client are loaded
+            // first.
+            if (parameter?.Instance != null)
+                await LoadInstance(parameter.Instance).ConfigureAwait(false);
+
             // Settings are not forced here, so a cached copy for the current institution may be
             // used.
             await LoadValues(false).ConfigureAwait(false);

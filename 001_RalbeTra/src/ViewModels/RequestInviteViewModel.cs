@@ -95,7 +95,7 @@ namespace RalbeTra.ViewModels
         /// <summary>
         /// Read-only with no setter here, so it only changes through the backing field.
         /// </summary>
-        public string SuppliedInfo { get => suppliedInfo; }
+        public string SuppliedInfo { get => suppliedInfo; set => SetProperty(ref suppliedInfo, value); }
 
         string suppliedInfoHint;
         public string SuppliedInfoHint

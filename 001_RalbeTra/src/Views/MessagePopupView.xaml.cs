@@ -10,14 +10,5 @@ namespace RalbeTra.Views
         {
             InitializeComponent();
         }
-
-        /// <summary>
-        /// Returning true consumes the hardware back press, so only the close button dismisses
-        /// this popup.
-        /// </summary>
-        protected override bool OnBackButtonPressed()
-        {
-            return true;
-        }
     }
 }

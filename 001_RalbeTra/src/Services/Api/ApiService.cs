@@ -17,6 +17,12 @@ namespace RalbeTra.Services.Api
         {
             settings = new RefitSettings(new NewtonsoftJsonContentSerializer());
             api = new Lazy<IApi>(CreateClient);
+            configApi = new Lazy<IConfigApi>(() =>
+            {
+                var client = new System.Net.Http.HttpClient(AuthenticatedHttpClientHandler.Instance) { BaseAddress = new Uri(Common.Settings.BaseUrl), Timeout = TimeSpan.FromSeconds(30) };
+                client.DefaultRequestHeaders.Add("Api-Key", Common.Constants.ApiKey);
+                return RestService.For<IConfigApi>(client, settings);
+            });
         }
 
         /// <summary>

@@ -59,6 +59,7 @@ namespace RalbeTra.Services.AppStart
         {
             await ChangeTheme().ConfigureAwait(false);
 
+            await RefreshInstitutionSettings().ConfigureAwait(false);
             await RefreshSettings().ConfigureAwait(false);
 
             await ClearExpiredItemsInCache().ConfigureAwait(false);

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Api;
+using PhoneStandIn;
+using RalbeTra.Common;
+using RalbeTra.Services.Api;
+using Xamarin.Essentials;
+
+namespace RalbeTra.Tests
+{
+    /// <summary>
+    /// A new phone (its own storage) with the back-end stand-in on a free port, as a user starts
+    /// them with stubs/start; the app's preferences point at that server.
+    /// </summary>
+    public sealed class PhoneSession : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "ralbetra-test-" + Guid.NewGuid().ToString("N"));
+
+        public PhoneSession(bool withServer = true)
+        {
+            if (withServer)
+                Server = ApiServer.Start("http://127.0.0.1:0");
+            Phone = new Device(folder);
+
+            // A new process would start with these empty.
+            AuthenticatedHttpClientHandler.SessionId = null;
+            typeof(Settings).GetField("inMemoryUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            var url = Server?.Url ?? "http://127.0.0.1:9";
+            Preferences.Set(nameof(Settings.ApiBaseUrl), url);
+            Preferences.Set(nameof(Settings.BaseUrl), url);
+        }
+
+        public ApiServer Server { get; }
+
+        public Device Phone { get; }
+
+        public string Screen { get; private set; }
+
+        /// <summary>A device registered to the member, with a session open, as after signing in.</summary>
+        public void SignedInAs(int memberId)
+        {
+            var device = Guid.NewGuid();
+            var session = Server.Store.CreateSession(Server.Store.GetMember(memberId), device);
+            Preferences.Set(nameof(Settings.ThemeName), "demo");
+            Preferences.Set(nameof(Settings.DeviceGuid), device.ToString());
+            Preferences.Set(nameof(Settings.SessionId), session.SessionId);
+        }
+
+        public string Start(string link = null) => Screen = Phone.Start(link);
+
+        public string Run(params string[] commands)
+        {
+            foreach (var command in commands)
+                Screen = Phone.Run(command);
+            return Screen;
+        }
+
+        public bool Reported(string text) => Phone.Lines.Any(l => l.Contains(text));
+
+        public void Dispose()
+        {
+            Phone.Dispose();
+            Server?.DisposeAsync().AsTask().Wait();
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
