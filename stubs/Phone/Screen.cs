@@ -138,24 +138,20 @@ namespace PhoneStandIn
                 case Editor _:
                 case SearchBar _:
                     var input = (InputView)element;
-                    if (interactive)
-                        entries.Add(input);
+                    entries.Add(input);
                     var text = input is Entry entry && entry.IsPassword ? new string('*', input.Text?.Length ?? 0) : input.Text;
                     Line(depth, $"entry {entries.Count}: {input.Placeholder}: \"{text}\"" + (input.IsEnabled ? string.Empty : " (disabled)"));
                     return;
                 case Switch toggle:
-                    if (interactive)
-                        toggles.Add(toggle);
+                    toggles.Add(toggle);
                     Line(depth, $"switch {toggles.Count}: {(toggle.IsToggled ? "on" : "off")}");
                     return;
                 case CheckBox check:
-                    if (interactive)
-                        toggles.Add(check);
+                    toggles.Add(check);
                     Line(depth, $"checkbox {toggles.Count}: {(check.IsChecked ? "[x]" : "[ ]")}");
                     return;
                 case Picker picker:
-                    if (interactive)
-                        pickers.Add(picker);
+                    pickers.Add(picker);
                     var chosen = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "(none)";
                     Line(depth, $"picker {pickers.Count}: {picker.Title}: {chosen} (options: {string.Join(", ", picker.Items)})");
                     return;

@@ -35,7 +35,7 @@ namespace RalbeTra.Tests
 
         public ApiServer Server { get; }
 
-        public Device Phone { get; }
+        public Device Phone { get; private set; }
 
         public string Screen { get; private set; }
 
@@ -50,6 +50,16 @@ namespace RalbeTra.Tests
         }
 
         public string Start(string link = null) => Screen = Phone.Start(link);
+
+        /// <summary>Closes the app and opens it again on the same phone.</summary>
+        public string Restart()
+        {
+            Phone.Dispose();
+            Phone = new Device(folder);
+            AuthenticatedHttpClientHandler.SessionId = null;
+            typeof(Settings).GetField("inMemoryUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return Start();
+        }
 
         public string Run(params string[] commands)
         {

@@ -101,7 +101,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on this phone");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStorage();
 
         public void OpenUriAction(Uri uri) => Phone.Report("opened " + uri);
 
@@ -121,6 +121,32 @@ namespace Xamarin.Forms.Platform.Android
         public void QuitApplication() => Phone.Report("app quit");
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+    }
+
+    /// <summary>The app's private storage on the phone, where Forms caches downloaded images.</summary>
+    class PhoneStorage : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(Phone.DataDirectory, "isolated", path);
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Full(path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+            return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
     }
 
     class PhoneDeviceInfo : DeviceInfo
