@@ -37,6 +37,7 @@ namespace PhoneStandIn
         List<Picker> pickers;
         List<(View View, Action Select)> items;
         List<ZXingScannerView> scanners;
+        HashSet<Element> covered;
         bool interactive;
 
         public Func<string, Task<(string Html, string Error)>> LoadPage { get; set; }
@@ -66,10 +67,11 @@ namespace PhoneStandIn
             pickers = new List<Picker>();
             items = new List<(View, Action)>();
             scanners = new List<ZXingScannerView>();
+            covered = new HashSet<Element>();
 
             var popups = PopupNavigation.Instance.PopupStack;
             var main = Application.Current?.MainPage;
-            if (main == null)
+            if (main == null || Android.Runtime.ActivityStack.Top == null)
             {
                 output.AppendLine("== home screen (the app is not running)");
                 return output.ToString();
@@ -139,19 +141,23 @@ namespace PhoneStandIn
                 case SearchBar _:
                     var input = (InputView)element;
                     entries.Add(input);
+                    Cover(input);
                     var text = input is Entry entry && entry.IsPassword ? new string('*', input.Text?.Length ?? 0) : input.Text;
                     Line(depth, $"entry {entries.Count}: {input.Placeholder}: \"{text}\"" + (input.IsEnabled ? string.Empty : " (disabled)"));
                     return;
                 case Switch toggle:
                     toggles.Add(toggle);
+                    Cover(toggle);
                     Line(depth, $"switch {toggles.Count}: {(toggle.IsToggled ? "on" : "off")}");
                     return;
                 case CheckBox check:
                     toggles.Add(check);
+                    Cover(check);
                     Line(depth, $"checkbox {toggles.Count}: {(check.IsChecked ? "[x]" : "[ ]")}");
                     return;
                 case Picker picker:
                     pickers.Add(picker);
+                    Cover(picker);
                     var chosen = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "(none)";
                     Line(depth, $"picker {pickers.Count}: {picker.Title}: {chosen} (options: {string.Join(", ", picker.Items)})");
                     return;
@@ -192,12 +198,14 @@ namespace PhoneStandIn
                     if (tap != null)
                         AddTap(text.Trim(), () => Fire(tap, label));
                 }
-                AddTap(string.Concat(spans.Select(s => s.Text)), () => TapFrom(label));
+                if (inSelectableItem || TapTarget(label) != null)
+                    AddTap(string.Concat(spans.Select(s => s.Text)), () => TapFrom(label));
                 return;
             }
             var shown = label.TextType == TextType.Html ? Html(label.Text) : Readable(label.Text);
             Line(depth, shown);
-            AddTap(shown, () => TapFrom(label));
+            if (inSelectableItem || TapTarget(label) != null)
+                AddTap(shown, () => TapFrom(label));
         }
 
         void DrawItems(Xamarin.Forms.ItemsView list, int depth)
@@ -263,7 +271,10 @@ namespace PhoneStandIn
                 items.Add((view, select));
             Line(depth, $"item {items.Count}:");
             var before = taps.Count;
+            var selectable = list is SelectableItemsView selecting && selecting.SelectionMode != SelectionMode.None;
+            inSelectableItem |= selectable;
             Walk(view, depth + 1);
+            inSelectableItem &= !selectable;
             if (interactive && list is SelectableItemsView selectableList && selectableList.SelectionMode != SelectionMode.None)
             {
                 for (var i = before; i < taps.Count; i++)
@@ -286,6 +297,7 @@ namespace PhoneStandIn
         }
 
         static bool tappedSomething;
+        bool inSelectableItem;
 
         View ItemView(Xamarin.Forms.ItemsView list, Dictionary<object, View> views, object item, DataTemplate template)
         {
@@ -359,6 +371,8 @@ namespace PhoneStandIn
             if (number < 1 || number > entries.Count)
                 return $"there is no entry {number}";
             var entry = entries[number - 1];
+            if (Covered(entry, "entry", number) is string coveredEntry)
+                return coveredEntry;
             entry.Focus();
             entry.Text = text;
             if (entry is Entry field)
@@ -373,6 +387,8 @@ namespace PhoneStandIn
             if (number < 1 || number > pickers.Count)
                 return $"there is no picker {number}";
             var picker = pickers[number - 1];
+            if (Covered(picker, "picker", number) is string coveredPicker)
+                return coveredPicker;
             var index = picker.Items.IndexOf(picker.Items.FirstOrDefault(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase)));
             if (index < 0)
                 return $"picker {number} has no option \"{text}\"";
@@ -384,6 +400,8 @@ namespace PhoneStandIn
         {
             if (number < 1 || number > toggles.Count)
                 return $"there is no switch or checkbox {number}";
+            if (Covered(toggles[number - 1], "switch", number) is string coveredToggle)
+                return coveredToggle;
             if (toggles[number - 1] is Switch toggle)
                 toggle.IsToggled = !toggle.IsToggled;
             else if (toggles[number - 1] is CheckBox check)
@@ -415,15 +433,18 @@ namespace PhoneStandIn
         /// <summary>The touch goes to the nearest view, from the touched one up, that recognises taps.</summary>
         static void TapFrom(View view)
         {
+            var target = TapTarget(view);
+            if (target != null)
+                foreach (var recognizer in target.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    Fire(recognizer, target);
+        }
+
+        static View TapTarget(View view)
+        {
             for (var current = view; current != null; current = current.Parent as View)
-            {
-                var recognizers = current.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
-                if (recognizers.Count == 0)
-                    continue;
-                foreach (var recognizer in recognizers)
-                    Fire(recognizer, current);
-                return;
-            }
+                if (current.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                    return current;
+            return null;
         }
 
         static void Fire(TapGestureRecognizer recognizer, View view)
@@ -444,6 +465,15 @@ namespace PhoneStandIn
             }
         }
 
+        /// <summary>What a popup covers cannot be touched.</summary>
+        void Cover(Element element)
+        {
+            if (!interactive)
+                covered.Add(element);
+        }
+
+        string Covered(Element element, string what, int number) => covered.Contains(element) ? $"{what} {number} is covered by a popup" : null;
+
         void AddTap(string text, Action tap)
         {
             if (interactive && !string.IsNullOrWhiteSpace(text))
@@ -453,7 +483,8 @@ namespace PhoneStandIn
         void Line(int depth, string text)
         {
             if (!string.IsNullOrWhiteSpace(text))
-                output.Append(' ', depth * 2).AppendLine(text.Trim());
+                foreach (var line in text.Trim().Split('\n'))
+                    output.Append(' ', depth * 2).AppendLine(line.Trim());
         }
 
         /// <summary>Icon-font glyphs are shown by their names, in brackets.</summary>

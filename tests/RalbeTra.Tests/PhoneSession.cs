@@ -42,8 +42,9 @@ namespace RalbeTra.Tests
         /// <summary>A device registered to the member, with a session open, as after signing in.</summary>
         public void SignedInAs(int memberId)
         {
-            var device = Guid.NewGuid();
-            var session = Server.Store.CreateSession(Server.Store.GetMember(memberId), device);
+            var member = Server.Store.GetMember(memberId);
+            var device = member.Devices.DefaultIfEmpty(Guid.NewGuid()).First();
+            var session = Server.Store.CreateSession(member, device);
             Preferences.Set(nameof(Settings.ThemeName), "demo");
             Preferences.Set(nameof(Settings.DeviceGuid), device.ToString());
             Preferences.Set(nameof(Settings.SessionId), session.SessionId);
