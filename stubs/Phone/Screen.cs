@@ -357,7 +357,8 @@ namespace PhoneStandIn
 
         public string Tap(string text)
         {
-            var match = taps.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase));
+            var match = taps.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(t.Text.Trim('(', ')'), text, StringComparison.OrdinalIgnoreCase));
             if (match.Tap == null)
                 match = taps.FirstOrDefault(t => t.Text != null && t.Text.StartsWith(text, StringComparison.OrdinalIgnoreCase));
             if (match.Tap == null)
