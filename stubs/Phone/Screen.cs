@@ -19,11 +19,11 @@ namespace PhoneStandIn
 {
     sealed class Screen
     {
-        static readonly Dictionary<char, string> glyphNames = typeof(RalbeTra.Fonts.FontIcons).Assembly.GetTypes()
+        static readonly Dictionary<string, string> glyphNames = typeof(RalbeTra.Fonts.FontIcons).Assembly.GetTypes()
             .Where(t => t.Namespace == "RalbeTra.Fonts")
             .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
-            .Where(f => f.IsLiteral && f.FieldType == typeof(string) && ((string)f.GetRawConstantValue()).Length == 1)
-            .GroupBy(f => ((string)f.GetRawConstantValue())[0])
+            .Where(f => f.IsLiteral && f.FieldType == typeof(string))
+            .GroupBy(f => (string)f.GetRawConstantValue())
             .ToDictionary(g => g.Key, g => g.First().Name);
 
         readonly ConditionalWeakTable<Xamarin.Forms.ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<Xamarin.Forms.ItemsView, Dictionary<object, View>>();
@@ -180,8 +180,15 @@ namespace PhoneStandIn
             IEnumerable<Element> children = ((IElementController)element).LogicalChildren;
             if (element is Grid)
                 children = children.OrderBy(c => c is BindableObject b ? Grid.GetRow(b) : 0).ThenBy(c => c is BindableObject b ? Grid.GetColumn(b) : 0);
-            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !children.Any())
-                AddTap(Glyph(null), () => TapFrom(view));
+            // A tappable view with no text of its own (a radio button, say) is touched by the
+            // text of the label beside it.
+            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+                && !Descendants(view).Any(d => d is Label l && !string.IsNullOrWhiteSpace(l.Text)))
+            {
+                var beside = view.Parent == null ? null : ((IElementController)view.Parent).LogicalChildren
+                    .OfType<Label>().FirstOrDefault(l => l.IsVisible && !string.IsNullOrWhiteSpace(l.Text) && !glyphNames.ContainsKey(l.Text));
+                AddTap(beside?.Text, () => TapFrom(view));
+            }
             foreach (var child in children.ToList())
                 Walk(child, depth);
         }
@@ -493,10 +500,12 @@ namespace PhoneStandIn
         {
             if (string.IsNullOrEmpty(text))
                 return text;
+            if (glyphNames.TryGetValue(text, out var name))
+                return $"({name})";
             var builder = new StringBuilder();
             foreach (var c in text)
             {
-                if (c >= '\uE000' && c <= '\uF8FF' || c >= '\u8000' && glyphNames.ContainsKey(c))
+                if (c >= '\uE000' && c <= '\uF8FF')
                     builder.Append('(').Append(Glyph(c.ToString())).Append(')');
                 else
                     builder.Append(c);
@@ -505,7 +514,7 @@ namespace PhoneStandIn
         }
 
         static string Glyph(string glyph) =>
-            string.IsNullOrEmpty(glyph) ? null : glyph.Length == 1 && glyphNames.TryGetValue(glyph[0], out var name) ? name : glyph;
+            string.IsNullOrEmpty(glyph) ? null : glyphNames.TryGetValue(glyph, out var name) ? name : glyph;
 
         internal static string Html(string html)
         {
