@@ -48,7 +48,11 @@ namespace RalbeTra.Tests
             Preferences.Set(nameof(Settings.ThemeName), "demo");
             Preferences.Set(nameof(Settings.DeviceGuid), device.ToString());
             Preferences.Set(nameof(Settings.SessionId), session.SessionId);
+            SessionId = session.SessionId;
         }
+
+        /// <summary>The session that SignedInAs opened.</summary>
+        public string SessionId { get; private set; }
 
         public string Start(string link = null) => Screen = Phone.Start(link);
 
@@ -65,7 +69,12 @@ namespace RalbeTra.Tests
         public string Run(params string[] commands)
         {
             foreach (var command in commands)
+            {
                 Screen = Phone.Run(command);
+                var transcript = Environment.GetEnvironmentVariable("RALBETRA_TRANSCRIPT");
+                if (transcript != null)
+                    File.AppendAllText(transcript, $"> {command}\n{Screen}\n");
+            }
             return Screen;
         }
 
