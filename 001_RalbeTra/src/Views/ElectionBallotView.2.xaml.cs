@@ -18,7 +18,7 @@ namespace RalbeTra.Views
         {
             StyleId = "electionBallotView";
 
-            Resources.Add("VisibilityConverter", new VisibilityConverter());
+            Resources.Add("VisibilityConverter", new Converters.VisibilityConverter());
             Resources.Add("BoolColourConverter", new BoolColourConverter
             {
                 FalseColour = new Xamarin.Forms.Internals.DynamicResource("MainBackground"),
@@ -327,14 +327,15 @@ namespace RalbeTra.Views
 
         /// <summary>
         /// Page resources are checked before application resources; a key missing from both yields
-        /// default(T), so null for strings and an empty Color.
+        /// default(T), so null for strings and an empty Color. A per-platform resource gives this
+        /// platform's value.
         /// </summary>
         private T FindStaticResource<T>(string key)
         {
             if (Resources.TryGetValue(key, out var value))
-                return (T)value;
+                return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return (T)value;
+                return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
             return default(T);
         }
     }

@@ -14,13 +14,15 @@ namespace RalbeTra.Views
 		{
 			if (Resources != null && Resources.TryGetValue(key, out var value))
 			{
-				return value;
+				return value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
 			}
 
-			// If the page has no such key, the application dictionary is used. Its indexer throws
-			// when the key is missing there too, and this returns null when there is no current
-			// application.
-			return Application.Current?.Resources[key];
+			// If the page has no such key, the application dictionary, with the themes merged into
+			// it, is used; this returns null when there is no current application or no such key.
+			// A per-platform string gives this platform's value.
+			value = null;
+			Application.Current?.Resources.TryGetValue(key, out value);
+			return value is OnPlatform<string> platformValue ? (string)platformValue : value;
 		}
 
 		// Item layout for a single candidate on the ballot.

@@ -1,6 +1,7 @@
 // Stands in for Rg.Plugins.Popup's PopupNavigation: the one popup stack of the app.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 using Rg.Plugins.Popup.Contracts;
@@ -30,6 +31,7 @@ namespace Rg.Plugins.Popup.Services
     {
         private readonly object _lock = new object();
         private readonly List<PopupPage> _stack = new List<PopupPage>();
+        private readonly HashSet<PopupPage> _leaving = new HashSet<PopupPage>();
 
         public event EventHandler<PopupNavigationEventArgs> Popping;
 
@@ -74,39 +76,23 @@ namespace Rg.Plugins.Popup.Services
         {
             return OnMainThread(() =>
             {
-                PopupPage page;
-                lock (_lock)
+                var page = Top();
+                if (page == null)
                 {
-                    if (_stack.Count == 0)
-                    {
-                        throw new InvalidOperationException("There is no page in PopupStack.");
-                    }
-
-                    page = _stack[_stack.Count - 1];
+                    throw new InvalidOperationException("There is no page in PopupStack.");
                 }
 
-                Remove(page, animate);
+                return RemoveAsync(page, animate);
             });
         }
 
         public Task PopAllAsync(bool animate = true)
         {
-            return OnMainThread(() =>
+            return OnMainThread(async () =>
             {
-                while (true)
+                for (var page = Top(); page != null; page = Top())
                 {
-                    PopupPage page;
-                    lock (_lock)
-                    {
-                        if (_stack.Count == 0)
-                        {
-                            return;
-                        }
-
-                        page = _stack[_stack.Count - 1];
-                    }
-
-                    Remove(page, animate);
+                    await RemoveAsync(page, animate);
                 }
             });
         }
@@ -122,25 +108,45 @@ namespace Rg.Plugins.Popup.Services
             {
                 lock (_lock)
                 {
-                    if (!_stack.Contains(page))
+                    if (!_stack.Contains(page) || _leaving.Contains(page))
                     {
                         throw new InvalidOperationException("The page has not been pushed yet or has been removed already.");
                     }
                 }
 
-                Remove(page, animate);
+                return RemoveAsync(page, animate);
             });
         }
 
-        private void Remove(PopupPage page, bool animate)
+        /// <summary>The top popup that is not already on its way out.</summary>
+        private PopupPage Top()
+        {
+            lock (_lock)
+            {
+                return _stack.LastOrDefault(p => !_leaving.Contains(p));
+            }
+        }
+
+        /// <summary>
+        /// Popping is raised, then the platform takes the page off the screen on a later turn of
+        /// the main loop; only then does the page leave the stack, disappear and raise Popped.
+        /// </summary>
+        private async Task RemoveAsync(PopupPage page, bool animate)
         {
             var args = new PopupNavigationEventArgs(page, animate);
 
+            lock (_lock)
+            {
+                _leaving.Add(page);
+            }
+
             Popping?.Invoke(this, args);
+            await Task.Yield();
 
             lock (_lock)
             {
                 _stack.Remove(page);
+                _leaving.Remove(page);
             }
 
             try
@@ -156,6 +162,15 @@ namespace Rg.Plugins.Popup.Services
 
         private static Task OnMainThread(Action action)
         {
+            return OnMainThread(() =>
+            {
+                action();
+                return Task.CompletedTask;
+            });
+        }
+
+        private static Task OnMainThread(Func<Task> action)
+        {
             if (IsInvokeRequired())
             {
                 return Device.InvokeOnMainThreadAsync(action);
@@ -163,8 +178,7 @@ namespace Rg.Plugins.Popup.Services
 
             try
             {
-                action();
-                return Task.CompletedTask;
+                return action();
             }
             catch (Exception ex)
             {
