@@ -8,7 +8,7 @@ namespace Xamarin.Essentials
         public static Android.App.Activity CurrentActivity => Phone.CurrentActivity;
 
         /// <summary>The bundle is the activity's saved state; it is typed object until Android.OS.Bundle exists.</summary>
-        public static void Init(Android.App.Activity activity, object bundle)
+        public static void Init(Android.App.Activity activity, Android.OS.Bundle bundle)
         {
             if (activity != null)
                 Phone.CurrentActivity = activity;

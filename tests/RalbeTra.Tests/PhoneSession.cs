@@ -69,12 +69,7 @@ namespace RalbeTra.Tests
         public string Run(params string[] commands)
         {
             foreach (var command in commands)
-            {
                 Screen = Phone.Run(command);
-                var transcript = Environment.GetEnvironmentVariable("RALBETRA_TRANSCRIPT");
-                if (transcript != null)
-                    File.AppendAllText(transcript, $"> {command}\n{Screen}\n");
-            }
             return Screen;
         }
 
