@@ -11,7 +11,7 @@ namespace RalbeTra.Converters
     /// </summary>
     public class ProductTypeVisibilityConverter : IValueConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !string.Equals(value as string, ProductTypeCode.S.ToString(), StringComparison.OrdinalIgnoreCase);
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is ProductTypeCode code && code == ProductTypeCode.S);
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }

@@ -93,7 +93,7 @@ namespace RalbeTra.ViewModels
 
         string suppliedInfo;
         /// <summary>
-        /// Read-only with no setter here, so it only changes through the backing field.
+        /// The e-mail address or student id typed into the request form.
         /// </summary>
         public string SuppliedInfo { get => suppliedInfo; set => SetProperty(ref suppliedInfo, value); }
 

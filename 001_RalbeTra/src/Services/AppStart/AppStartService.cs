@@ -14,8 +14,8 @@ using Settings = RalbeTra.Common.Settings;
 namespace RalbeTra.Services.AppStart
 {
     /// <summary>
-    /// Runs the start-up sequence: applies the default theme, reloads server settings, drops
-    /// expired cache entries, then sets the default thread culture.
+    /// Runs the start-up sequence: applies the default theme, refreshes the chosen institution,
+    /// reloads server settings, drops expired cache entries, then sets the default thread culture.
     /// </summary>
     public class AppStartService : IAppStartService
     {
