@@ -59,6 +59,7 @@ namespace RalbeTra.Tests
         {
             using var session = SignedIn();
             var token = File.ReadAllText(Path.Combine(Phone.DataDirectory, "firebase-token"));
+            Assert.True(session.Reported("push token " + token));
             Assert.Contains(session.Server.Store.PushTokens(2), t => t.DeviceToken == token);
 
             var push = IoCProvider.Resolve<IPushNotificationService>();

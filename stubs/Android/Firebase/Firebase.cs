@@ -46,7 +46,9 @@ namespace Firebase.Messaging
             Directory.CreateDirectory(Phone.DataDirectory);
             if (!File.Exists(file))
                 File.WriteAllText(file, Guid.NewGuid().ToString("N"));
-            return new Android.Gms.Tasks.Task(File.ReadAllText(file), null);
+            var token = File.ReadAllText(file);
+            Phone.Report("push token " + token);
+            return new Android.Gms.Tasks.Task(token, null);
         }
     }
 }
