@@ -71,18 +71,9 @@ namespace Api
             if (!q.TryQueryInt("pageNumber", out var page) || !q.TryQueryInt("organisationId", out var orgId))
                 return Results.Json(new { message = "pageNumber and organisationId must be whole numbers." }, statusCode: StatusCodes.Status400BadRequest);
 
-            var items = all;
-            var text = q.Query["containsText"].ToString().Trim();
-            if (text.Length > 0)
-                items = items.Where(i => (title(i) ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase));
-
-            if (orgId.HasValue)
-            {
-                var ids = q.QueryBool("includeChildOrganisations")
-                    ? store.OrganisationAndDescendants(orgId.Value)
-                    : new[] { orgId.Value };
-                items = items.Where(i => ids.Contains(organisationId(i)));
-            }
+            var items = all
+                .Containing(q.Query["containsText"].ToString().Trim(), title)
+                .OfOrganisation(q, store, orgId, organisationId);
 
             var tag = q.Query["tag"].ToString().Trim();
             if (tag.Length > 0 && tags != null)
@@ -96,12 +87,7 @@ namespace Api
             if (type.Length > 0 && organisationType != null)
                 items = items.Where(i => string.Equals(organisationType(i), type, StringComparison.OrdinalIgnoreCase));
 
-            var pageNumber = page ?? 1;
-            var size = store.Data.PageSize;
-            var slice = pageNumber < 1
-                ? new List<object>()
-                : items.Skip((pageNumber - 1) * size).Take(size).Select(shape).ToList();
-            return Results.Json(new { items = slice });
+            return Results.Json(new { items = items.Page(page, store.Data.PageSize).Select(shape).ToList() });
         }
 
         // ------------------------------------------------------------------ shapes (also used by the home feed)

@@ -2,6 +2,7 @@
 // header chooses the institution (unknown key → 401); the Session-id header, when it names a live
 // session of that institution, gives the signed-in member. Helpers for endpoint groups live here too.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -9,6 +10,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.Features;
 
 namespace Api
 {
@@ -134,5 +136,78 @@ namespace Api
 
         public static bool QueryBool(this HttpRequest request, string name) =>
             bool.TryParse(request.Query[name].ToString().Trim(), out var b) && b;
+
+        /// <summary>The items whose text contains the search text, ignoring case; all of them when it is empty.</summary>
+        public static IEnumerable<T> Containing<T>(this IEnumerable<T> items, string text, Func<T, string> textOf) =>
+            string.IsNullOrEmpty(text) ? items : items.Where(i => (textOf(i) ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>
+        /// The items of the organisation, and of its sub-organisations with includeChildOrganisations=True;
+        /// all of them without an organisation id.
+        /// </summary>
+        public static IEnumerable<T> OfOrganisation<T>(this IEnumerable<T> items, HttpRequest request, Store store, int? organisationId, Func<T, int> organisationOf)
+        {
+            if (!organisationId.HasValue)
+                return items;
+            var ids = request.QueryBool("includeChildOrganisations") ? store.OrganisationAndDescendants(organisationId.Value) : new[] { organisationId.Value };
+            return items.Where(i => ids.Contains(organisationOf(i)));
+        }
+
+        /// <summary>Page pageNumber (1-based, page 1 without one) of the items; below 1 or past the end an empty page.</summary>
+        public static IEnumerable<T> Page<T>(this IEnumerable<T> items, int? pageNumber, int size)
+        {
+            var page = pageNumber ?? 1;
+            return page < 1 ? Enumerable.Empty<T>() : items.Skip((page - 1) * size).Take(size);
+        }
+
+        /// <summary>
+        /// A refusal: the status code, the reason as the HTTP reason phrase (the app shows only Refit's
+        /// ApiException.ReasonPhrase) and the JSON body {success:false, message}, or the body given.
+        /// </summary>
+        public static IResult Refuse(int statusCode, string reason, object body = null) => new RefusalResult(statusCode, reason, body);
+
+        sealed class RefusalResult : IResult
+        {
+            readonly int statusCode;
+            readonly string reason;
+            readonly object body;
+
+            public RefusalResult(int statusCode, string reason, object body)
+            {
+                this.statusCode = statusCode;
+                this.reason = reason;
+                this.body = body;
+            }
+
+            public Task ExecuteAsync(HttpContext ctx)
+            {
+                ctx.Response.StatusCode = statusCode;
+                var feature = ctx.Features.Get<IHttpResponseFeature>();
+                if (feature != null && !string.IsNullOrEmpty(reason))
+                    feature.ReasonPhrase = ReasonPhrase(reason);
+                return ctx.Response.WriteAsJsonAsync(body ?? new { success = false, message = reason });
+            }
+
+            /// <summary>A reason phrase may hold only visible ASCII and spaces, on one line.</summary>
+            static string ReasonPhrase(string text)
+            {
+                var sb = new StringBuilder(text.Length);
+                foreach (var ch in text.Replace("£", "GBP "))
+                {
+                    if (ch is '\u2018' or '\u2019')
+                        sb.Append('\'');
+                    else if (ch is '\u201C' or '\u201D')
+                        sb.Append('"');
+                    else if (ch is '\u2013' or '\u2014')
+                        sb.Append('-');
+                    else if (ch >= 0x20 && ch < 0x7F)
+                        sb.Append(ch);
+                    else if (char.IsWhiteSpace(ch))
+                        sb.Append(' ');
+                }
+
+                return sb.ToString().Trim();
+            }
+        }
     }
 }

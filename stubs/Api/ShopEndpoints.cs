@@ -11,7 +11,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Http.Features;
 
 namespace Api
 {
@@ -30,8 +29,7 @@ namespace Api
                 if (!Page(ctx, out var page, out var text, out var bad))
                     return bad;
                 var shop = store.Shop;
-                var items = shop.Catalogues.Where(c => Matches(c.Title, text));
-                return Results.Json(Slice(items, page, store.Data.PageSize).Select(shop.CatalogueListItem).ToList());
+                return Results.Json(shop.Catalogues.Containing(text, c => c.Title).Page(page, store.Data.PageSize).Select(shop.CatalogueListItem).ToList());
             });
 
             // GET /shop/catalogues/{id}/items?pageNumber=N&containsText=T → Product[]; unknown catalogue → 404.
@@ -43,8 +41,8 @@ namespace Api
                     return Results.Json(new { success = false, message = $"There is no catalogue {id}." }, statusCode: StatusCodes.Status404NotFound);
                 if (!Page(ctx, out var page, out var text, out var bad))
                     return bad;
-                var items = (catalogue.ProductIds ?? new List<int>()).Select(p => shop.Products[p]).Where(p => Matches(p.Name, text));
-                return Results.Json(Slice(items, page, store.Data.PageSize).Select(shop.ListItem).ToList());
+                var items = (catalogue.ProductIds ?? new List<int>()).Select(p => shop.Products[p]).Containing(text, p => p.Name);
+                return Results.Json(items.Page(page, store.Data.PageSize).Select(shop.ListItem).ToList());
             });
 
             // GET /shop/catalogue/items/v2/{productId} → CatalogueProductDto (a variant id gives its family); unknown → 404.
@@ -66,7 +64,7 @@ namespace Api
             {
                 var body = await ctx.Request.ReadBody<SyncBody>();
                 if (body == null)
-                    return Refuse(ctx, StatusCodes.Status400BadRequest, "The basket request was empty or not understood.");
+                    return Frame.Refuse(StatusCodes.Status400BadRequest, "The basket request was empty or not understood.");
                 var wanted = (body.Items ?? new List<SyncItem>()).Where(i => i != null).Select(i => (i.ProductId, i.Qty));
                 return Results.Json(store.SetBasket(ctx.Session(), wanted));
             }).RequireMember();
@@ -90,7 +88,7 @@ namespace Api
             {
                 var body = await ctx.Request.ReadBody<CustomisationsBody>();
                 if (body == null)
-                    return Refuse(ctx, StatusCodes.Status400BadRequest, "The customisations request was empty or not understood.");
+                    return Frame.Refuse(StatusCodes.Status400BadRequest, "The customisations request was empty or not understood.");
                 var result = store.SubmitCustomisations(ctx.Session(), body.Customisations ?? new List<ShopCustomisationAnswer>());
                 return Results.Json(result);
             }).RequireMember();
@@ -103,7 +101,7 @@ namespace Api
             {
                 var body = await ctx.Request.ReadBody<SubmissionBody>();
                 if (body == null)
-                    return Refuse(ctx, StatusCodes.Status400BadRequest, "The request was empty or not understood.");
+                    return Frame.Refuse(StatusCodes.Status400BadRequest, "The request was empty or not understood.");
                 var ids = (body.Agreements ?? new List<SubmissionAgreement>())
                     .Where(a => a != null)
                     .SelectMany(a => new[] { a.Id, a.SubmissionId })
@@ -123,13 +121,7 @@ namespace Api
             {
                 var body = await ctx.Request.ReadBody<ShopFulfilmentRequest>();
                 var result = store.SubmitFulfilment(ctx.Session(), body, out var error);
-                if (error != null)
-                {
-                    SetReason(ctx, error);
-                    return Results.Json(result, statusCode: StatusCodes.Status400BadRequest);
-                }
-
-                return Results.Json(result);
+                return error != null ? Frame.Refuse(StatusCodes.Status400BadRequest, error, result) : Results.Json(result);
             }).RequireMember();
 
             // ------------------------------------------------------------------ payments
@@ -141,7 +133,7 @@ namespace Api
             {
                 var body = await ctx.Request.ReadBody<ShopCustomer>();
                 var result = store.RegisterPayment(ctx.Session(), body, ctx.BaseUrl(), out var error);
-                return result == null ? Refuse(ctx, StatusCodes.Status400BadRequest, error) : Results.Json(result);
+                return result == null ? Frame.Refuse(StatusCodes.Status400BadRequest, error) : Results.Json(result);
             }).RequireMember();
 
             // GET /payments/{reference}/status → {successful, status, statusDescription, paymentId, transactionId};
@@ -203,31 +195,6 @@ namespace Api
 
             page = number ?? 1;
             return true;
-        }
-
-        static bool Matches(string value, string text) =>
-            string.IsNullOrEmpty(text) || (value ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase);
-
-        static IEnumerable<T> Slice<T>(IEnumerable<T> items, int page, int size) =>
-            page < 1 ? Enumerable.Empty<T>() : items.Skip((page - 1) * size).Take(size);
-
-        /// <summary>A refusal: the status code, {success:false, message}, and the message as the HTTP reason phrase.</summary>
-        static IResult Refuse(HttpContext ctx, int statusCode, string message)
-        {
-            SetReason(ctx, message);
-            return Results.Json(new { success = false, message }, statusCode: statusCode);
-        }
-
-        /// <summary>Sets the HTTP reason phrase (ASCII only, one line), which Refit reports as ApiException.ReasonPhrase.</summary>
-        static void SetReason(HttpContext ctx, string message)
-        {
-            var feature = ctx.Features.Get<IHttpResponseFeature>();
-            if (feature == null || string.IsNullOrEmpty(message))
-                return;
-            var ascii = new StringBuilder();
-            foreach (var c in message.Replace("£", "GBP "))
-                ascii.Append(c >= 0x20 && c < 0x7F ? c : ' ');
-            feature.ReasonPhrase = ascii.ToString().Trim();
         }
 
         static IResult BillingNotFound(HttpContext ctx) =>

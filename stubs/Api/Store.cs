@@ -448,16 +448,20 @@ namespace Api
             }
         }
 
+        /// <summary>The institution's member registered on the device, or null; callers hold the gate.</summary>
+        MemberRecord MemberOnDevice(string themeName, Guid deviceGuid) =>
+            deviceGuid == Guid.Empty
+                ? null
+                : members.Values.FirstOrDefault(m =>
+                    string.Equals(m.Institution, themeName, StringComparison.OrdinalIgnoreCase) && m.DeviceSet.Contains(deviceGuid));
+
         /// <summary>Signs in with the phone's device guid and PIN. On failure returns null with a message.</summary>
         public SessionRecord Login(string themeName, Guid deviceGuid, string pin, out string error)
         {
             MemberRecord member;
             lock (gate)
             {
-                member = deviceGuid == Guid.Empty
-                    ? null
-                    : members.Values.FirstOrDefault(m =>
-                        string.Equals(m.Institution, themeName, StringComparison.OrdinalIgnoreCase) && m.DeviceSet.Contains(deviceGuid));
+                member = MemberOnDevice(themeName, deviceGuid);
                 if (member == null)
                 {
                     error = "This phone is not registered. Tap 'Register again' to request a new invitation.";
@@ -489,10 +493,7 @@ namespace Api
             MemberRecord member;
             lock (gate)
             {
-                member = deviceGuid == Guid.Empty
-                    ? null
-                    : members.Values.FirstOrDefault(m =>
-                        string.Equals(m.Institution, themeName, StringComparison.OrdinalIgnoreCase) && m.DeviceSet.Contains(deviceGuid));
+                member = MemberOnDevice(themeName, deviceGuid);
                 if (member == null)
                 {
                     error = "This phone is not registered.";

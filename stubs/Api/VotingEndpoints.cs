@@ -11,7 +11,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Http.Features;
 
 namespace Api
 {
@@ -35,15 +34,9 @@ namespace Api
                 if (!q.TryQueryInt("pageNumber", out var page) || !q.TryQueryInt("organisationId", out var orgId))
                     return Refuse(400, "pageNumber and organisationId must be whole numbers");
 
-                IEnumerable<VotingElectionData> items = store.VotingElections;
-                var text = q.Query["containsText"].ToString().Trim();
-                if (text.Length > 0)
-                    items = items.Where(e => (e.Title ?? string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase));
-                if (orgId.HasValue)
-                {
-                    var ids = q.QueryBool("includeChildOrganisations") ? store.OrganisationAndDescendants(orgId.Value) : new[] { orgId.Value };
-                    items = items.Where(e => ids.Contains(e.OrganisationId));
-                }
+                var items = store.VotingElections
+                    .Containing(q.Query["containsText"].ToString().Trim(), e => e.Title)
+                    .OfOrganisation(q, store, orgId, e => e.OrganisationId);
 
                 var type = q.Query["type"].ToString().Trim();
                 if (type.Length > 0)
@@ -59,13 +52,8 @@ namespace Api
                     items = items.Where(e => e.Type == wanted);
                 }
 
-                var size = store.Data.PageSize;
-                var pageNumber = page ?? 1;
-                var slice = pageNumber < 1
-                    ? new List<object>()
-                    : items.OrderBy(e => PollingOrder(store.PollingState(e).PollingStatus)).ThenBy(e => e.Id)
-                        .Skip((pageNumber - 1) * size).Take(size).Select(e => ListItem(ctx, store, e)).ToList();
-                return Results.Json(slice);
+                return Results.Json(items.OrderBy(e => PollingOrder(store.PollingState(e).PollingStatus)).ThenBy(e => e.Id)
+                    .Page(page, store.Data.PageSize).Select(e => ListItem(ctx, store, e)).ToList());
             });
 
             // GET /voting/election/{id}/posts → ElectionItem for the signed-in member.
@@ -365,50 +353,7 @@ namespace Api
 
         static IResult Refuse(VoteRefusal r) => Refuse(r.StatusCode, r.Reason);
 
-        /// <summary>An error whose HTTP reason phrase and JSON body {success:false, message} both carry the reason.</summary>
-        public static IResult Refuse(int statusCode, string reason) => new RefusalResult(statusCode, reason);
-
-        sealed class RefusalResult : IResult
-        {
-            readonly int statusCode;
-            readonly string reason;
-
-            public RefusalResult(int statusCode, string reason)
-            {
-                this.statusCode = statusCode;
-                this.reason = reason;
-            }
-
-            public Task ExecuteAsync(HttpContext ctx)
-            {
-                ctx.Response.StatusCode = statusCode;
-                var feature = ctx.Features.Get<IHttpResponseFeature>();
-                if (feature != null)
-                    feature.ReasonPhrase = ReasonPhrase(reason);
-                return ctx.Response.WriteAsJsonAsync(new { success = false, message = reason });
-            }
-
-            /// <summary>A reason phrase may hold only visible ASCII and spaces.</summary>
-            static string ReasonPhrase(string text)
-            {
-                var sb = new StringBuilder(text.Length);
-                foreach (var ch in text)
-                {
-                    if (ch is '\u2018' or '\u2019')
-                        sb.Append('\'');
-                    else if (ch is '\u201C' or '\u201D')
-                        sb.Append('"');
-                    else if (ch is '\u2013' or '\u2014')
-                        sb.Append('-');
-                    else if (ch >= 0x20 && ch < 0x7F)
-                        sb.Append(ch);
-                    else if (ch == '\t' || char.IsWhiteSpace(ch))
-                        sb.Append(' ');
-                }
-
-                return sb.ToString();
-            }
-        }
+        static IResult Refuse(int statusCode, string reason) => Frame.Refuse(statusCode, reason);
 
         // ------------------------------------------------------------------ request bodies (PascalCase from the app)
 

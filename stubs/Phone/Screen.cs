@@ -101,7 +101,7 @@ namespace PhoneStandIn
 
         void DrawPage(Page page)
         {
-            var toolbar = page.ToolbarItems.Where(t => t.IsEnabled || true).ToList();
+            var toolbar = page.ToolbarItems.ToList();
             if (toolbar.Count > 0)
             {
                 var names = new List<string>();
@@ -203,16 +203,26 @@ namespace PhoneStandIn
                 {
                     var tap = span.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                     if (tap != null)
-                        AddTap(text.Trim(), () => Fire(tap, label));
+                        AddTap(text.Trim(), () => tap.SendTapped(label));
                 }
-                if (inSelectableItem || TapTarget(label) != null)
-                    AddTap(string.Concat(spans.Select(s => s.Text)), () => TapFrom(label));
+                AddLabelTap(label, string.Concat(spans.Select(s => s.Text)));
                 return;
             }
             var shown = label.TextType == TextType.Html ? Html(label.Text) : Readable(label.Text);
             Line(depth, shown);
-            if (inSelectableItem || TapTarget(label) != null)
-                AddTap(shown, () => TapFrom(label));
+            AddLabelTap(label, shown);
+        }
+
+        /// <summary>A label is touched where a view above it recognises taps; in a list that selects items, a touch nothing else takes selects the item.</summary>
+        void AddLabelTap(Label label, string text)
+        {
+            var select = itemSelect;
+            if (select != null || TapTarget(label) != null)
+                AddTap(text, () =>
+                {
+                    if (!TapFrom(label))
+                        select?.Invoke();
+                });
         }
 
         void DrawItems(Xamarin.Forms.ItemsView list, int depth)
@@ -277,34 +287,14 @@ namespace PhoneStandIn
             if (interactive)
                 items.Add((view, select));
             Line(depth, $"item {items.Count}:");
-            var before = taps.Count;
-            var selectable = list is SelectableItemsView selecting && selecting.SelectionMode != SelectionMode.None;
-            inSelectableItem |= selectable;
+            var outer = itemSelect;
+            itemSelect = list is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None ? select : null;
             Walk(view, depth + 1);
-            inSelectableItem &= !selectable;
-            if (interactive && list is SelectableItemsView selectableList && selectableList.SelectionMode != SelectionMode.None)
-            {
-                for (var i = before; i < taps.Count; i++)
-                {
-                    var (text, tap) = taps[i];
-                    taps[i] = (text, () =>
-                    {
-                        if (!TapHandled(tap))
-                            select();
-                    });
-                }
-            }
+            itemSelect = outer;
         }
 
-        static bool TapHandled(Action tap)
-        {
-            tappedSomething = false;
-            tap();
-            return tappedSomething;
-        }
-
-        static bool tappedSomething;
-        bool inSelectableItem;
+        /// <summary>While a list item that can be selected is drawn, how to select it.</summary>
+        Action itemSelect;
 
         View ItemView(Xamarin.Forms.ItemsView list, Dictionary<object, View> views, object item, DataTemplate template)
         {
@@ -424,7 +414,7 @@ namespace PhoneStandIn
                 return $"there is no item {number}";
             var (view, select) = items[number - 1];
             var first = Descendants(view).FirstOrDefault(e => e is Label || e is Button) as View ?? view;
-            if (!TapHandled(() => TapFrom(first)))
+            if (!TapFrom(first))
                 select();
             return null;
         }
@@ -438,13 +428,15 @@ namespace PhoneStandIn
             return null;
         }
 
-        /// <summary>The touch goes to the nearest view, from the touched one up, that recognises taps.</summary>
-        static void TapFrom(View view)
+        /// <summary>The touch goes to the nearest view, from the touched one up, that recognises taps; false when none does.</summary>
+        static bool TapFrom(View view)
         {
             var target = TapTarget(view);
-            if (target != null)
-                foreach (var recognizer in target.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                    Fire(recognizer, target);
+            if (target == null)
+                return false;
+            foreach (var recognizer in target.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                recognizer.SendTapped(target);
+            return true;
         }
 
         static View TapTarget(View view)
@@ -453,12 +445,6 @@ namespace PhoneStandIn
                 if (current.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                     return current;
             return null;
-        }
-
-        static void Fire(TapGestureRecognizer recognizer, View view)
-        {
-            tappedSomething = true;
-            recognizer.SendTapped(view);
         }
 
         static IEnumerable<Element> Descendants(Element element)

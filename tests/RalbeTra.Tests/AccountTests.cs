@@ -9,9 +9,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void LoggingOutDropsTheSessionAndOpensLogin()
         {
-            using var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Log out");
 
@@ -22,9 +20,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void LoggingInTakesTheRightPinOnly()
         {
-            using var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap Log out");
 
             var screen = session.Run("type 1 1111", "tap Sign in");
@@ -37,9 +33,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void RegisteringAgainForgetsTheDevice()
         {
-            using var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap Log out");
 
             var screen = session.Run("tap Register again");
@@ -51,9 +45,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheAccountPageShowsTheMembersDetailsAndTerms()
         {
-            using var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap My account");
             Assert.Contains("D1000002", screen);
@@ -67,9 +59,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void ChangingThePinChecksTheRepeatAndTheCurrentPin()
         {
-            using var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap My account", "tap Change PIN");
 
             var screen = session.Run("type 1 2468", "type 2 1234", "type 3 1235", "tap Change PIN");

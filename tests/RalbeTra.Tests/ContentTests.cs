@@ -4,18 +4,10 @@ namespace RalbeTra.Tests
 {
     public class ContentTests
     {
-        static PhoneSession SignedIn()
-        {
-            var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
-            return session;
-        }
-
         [Fact]
         public void TheHomeFeedOpensEachKindOfItem()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             Assert.StartsWith("== HomeView", session.Screen);
             Assert.Contains("item 1:\n    Welcome back: what's on this term", session.Screen);
 
@@ -29,7 +21,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheNewsListPagesOnSearchesAndOpensAnArticle()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap News");
             Assert.Contains("item 8:", screen);
@@ -50,7 +42,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void AnUnknownArticleClosesWithAPopup()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("link ralbetra-content://?type=news&id=999");
 
@@ -61,7 +53,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void AnEventShowsItsPlaceAndPricesAndGoesIntoTheChosenCalendar()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Events", "tap Film Night: Casablanca");
             Assert.Contains("Lecture Theatre 1, Arts Building", screen);
@@ -75,7 +67,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void EventsNearMeListsEvents()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Events near me");
 
@@ -86,7 +78,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void ASocietyPageShowsItsSectionsAndLinks()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Societies", "tap Search", "type 1 film");
             Assert.DoesNotContain("Climbing Club", screen);
@@ -104,7 +96,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void ContentLinksNeedASession()
         {
-            using (var session = SignedIn())
+            using (var session = PhoneSession.StartedSignedInAs(2))
                 Assert.StartsWith("== EventDetailView", session.Run("link ralbetra-content://?type=event&id=203"));
 
             using (var session = new PhoneSession())
@@ -117,7 +109,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheScannerOpensContentCodesAndShowsOtherText()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap Scan a QR code");
 
             Assert.Contains("hello world", session.Run("scan hello world"));

@@ -11,18 +11,10 @@ namespace RalbeTra.Tests
 {
     public class MemberTests
     {
-        static PhoneSession SignedIn()
-        {
-            var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
-            return session;
-        }
-
         [Fact]
         public void PurchaseHistoryOpensAPurchasesLinesAndTotal()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Purchase history", "item 1");
 
@@ -35,7 +27,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void MembershipHistoryShowsDatesAndOpensTheSociety()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap My memberships");
             Assert.Contains("31 Jul 2027", screen);
@@ -46,7 +38,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheStudentCardDrawsEachIdentifierAsItSays()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("menu", "tap Student card");
 
@@ -57,7 +49,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheHomePageRegistersThePushTokenAndANewTokenIsSent()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             var token = File.ReadAllText(Path.Combine(Phone.DataDirectory, "firebase-token"));
             Assert.True(session.Reported("push token " + token));
             Assert.Contains(session.Server.Store.PushTokens(2), t => t.DeviceToken == token);
@@ -74,7 +66,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheOfflineBannerFollowsTheNetwork()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
 
             var screen = session.Run("network off");
             Assert.Contains("You're offline. Please check your connection.", screen);

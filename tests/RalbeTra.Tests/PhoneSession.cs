@@ -24,9 +24,7 @@ namespace RalbeTra.Tests
                 Server = ApiServer.Start("http://127.0.0.1:0");
             Phone = new Device(folder);
 
-            // A new process would start with these empty.
-            AuthenticatedHttpClientHandler.SessionId = null;
-            typeof(Settings).GetField("inMemoryUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ForgetProcessState();
 
             var url = Server?.Url ?? "http://127.0.0.1:9";
             Preferences.Set(nameof(Settings.ApiBaseUrl), url);
@@ -56,14 +54,29 @@ namespace RalbeTra.Tests
 
         public string Start(string link = null) => Screen = Phone.Start(link);
 
+        /// <summary>A new phone signed in as the member, started at its home page.</summary>
+        public static PhoneSession StartedSignedInAs(int memberId)
+        {
+            var session = new PhoneSession();
+            session.SignedInAs(memberId);
+            session.Start();
+            return session;
+        }
+
         /// <summary>Closes the app and opens it again on the same phone.</summary>
         public string Restart()
         {
             Phone.Dispose();
             Phone = new Device(folder);
+            ForgetProcessState();
+            return Start();
+        }
+
+        /// <summary>The app's statics, which a new process would start with empty.</summary>
+        static void ForgetProcessState()
+        {
             AuthenticatedHttpClientHandler.SessionId = null;
             typeof(Settings).GetField("inMemoryUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            return Start();
         }
 
         public string Run(params string[] commands)

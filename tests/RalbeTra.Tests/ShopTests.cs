@@ -5,17 +5,9 @@ namespace RalbeTra.Tests
 {
     public class ShopTests
     {
-        static PhoneSession SignedIn(int member = 2)
-        {
-            var session = new PhoneSession();
-            session.SignedInAs(member);
-            session.Start();
-            return session;
-        }
-
         static PhoneSession AtCheckout(int product, int member = 2)
         {
-            var session = SignedIn(member);
+            var session = PhoneSession.StartedSignedInAs(member);
             session.Run($"link ralbetra-content://?type=product&id={product}", "tap Add to basket", "tap Shopping", "tap Checkout");
             return session;
         }
@@ -23,7 +15,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void BrowsingFindsTheVariantAndAddsItToTheBasket()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap Shop", "tap Union Shop", "tap Union hoodie");
 
             var screen = session.Run("pick 1 L", "pick 2 Grey");
@@ -38,7 +30,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TicketsStopAtThePerPersonLimit()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("link ralbetra-content://?type=event&id=202", "tap Buy now");
 
             var screen = session.Run("tap PlusCircleOutline", "tap PlusCircleOutline", "tap PlusCircleOutline", "tap PlusCircleOutline", "tap PlusCircleOutline");
@@ -52,7 +44,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void AMembershipIsChosenAndAdded()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("link ralbetra-content://?type=organisation&id=302", "tap Join now");
 
             session.Run("item 2", "tap Add to basket");
@@ -63,7 +55,7 @@ namespace RalbeTra.Tests
         [Fact]
         public void TheBasketChangesQuantitiesAndMeetsRequirements()
         {
-            using var session = SignedIn();
+            using var session = PhoneSession.StartedSignedInAs(2);
             session.Run("link ralbetra-content://?type=product&id=503", "tap Add to basket", "tap OK", "tap Shopping");
 
             var screen = session.Run("item 1");

@@ -7,9 +7,7 @@ namespace RalbeTra.Tests
     {
         static PhoneSession AtElections()
         {
-            var session = new PhoneSession();
-            session.SignedInAs(2);
-            session.Start();
+            var session = PhoneSession.StartedSignedInAs(2);
             session.Run("menu", "tap Elections");
             return session;
         }
