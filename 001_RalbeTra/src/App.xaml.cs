@@ -83,13 +83,8 @@ namespace RalbeTra
             }
             else
             {
-                // With a saved session the start screen is opened first so the link's page is
-                // pushed on top of it; without one only the link is followed, with no start screen
-                // beneath it.
-                if(!String.IsNullOrWhiteSpace(Settings.SessionId))
-                {
-                    await NavigateToInitialScreen();
-                }
+                // The start screen is opened first so the link's page is pushed on top of it.
+                await NavigateToInitialScreen();
                 AppLinkRequestReceived(uri);
             }
         }

@@ -27,7 +27,10 @@ namespace RalbeTra.Tests
             Assert.Contains("item 8:", screen);
             Assert.Contains("Library opening hours over the winter break", screen);
 
-            screen = session.Run("tap Search", "type 1 film");
+            screen = session.Run("tap Search", "type 1 s");
+            Assert.Contains("item 8:", screen);
+
+            screen = session.Run("type 1 film");
             Assert.Contains("item 2:", screen);
             Assert.DoesNotContain("item 3:", screen);
 

@@ -107,6 +107,7 @@ namespace RalbeTra.Tests
         public void DeliveryTakesAnAddressAndAddsItsCharge()
         {
             using var session = AtCheckout(7);
+            Assert.False(session.Reported("crash:"));
 
             var screen = session.Run("tap Delivery", "tap Add Delivery Address", "type 2 1 High Street", "tap Proceed to checkout");
             Assert.Contains("Please enter a postcode.", screen);

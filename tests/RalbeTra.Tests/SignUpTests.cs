@@ -55,8 +55,8 @@ namespace RalbeTra.Tests
         public void AcceptingTheInvitationRegistersTheDevice()
         {
             using var session = new PhoneSession();
-            var code = session.Server.Store.IssueInvitation(session.Server.Store.GetMember(1));
-            session.Start($"teldetor-invite://{code}/?instance=demo");
+            var code = session.Server.Store.IssueInvitation(session.Server.Store.GetMember(3));
+            session.Start($"teldetor-invite://{code}/?instance=northbridge");
 
             var screen = session.Run("type 1 07700900123", "type 2 1357", "type 3 1358", "tap Submit");
             Assert.StartsWith("== InvitedView", screen);
@@ -64,7 +64,11 @@ namespace RalbeTra.Tests
 
             screen = session.Run("type 3 1357", "tap Submit");
             Assert.StartsWith("== HomeView", screen);
-            Assert.True(session.Server.Store.GetMember(1).IsRegistered);
+            Assert.True(session.Server.Store.GetMember(3).IsRegistered);
+
+            session.Restart();
+            session.Restart();
+            Assert.Contains("N2000001", session.Run("menu", "tap My account"));
         }
 
         [Fact]

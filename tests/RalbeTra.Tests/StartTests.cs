@@ -1,3 +1,4 @@
+using Xamarin.Essentials;
 using Xunit;
 
 namespace RalbeTra.Tests
@@ -21,21 +22,31 @@ namespace RalbeTra.Tests
         {
             using (var session = new PhoneSession())
             {
-                var screen = session.Start("teldetor-invite://0f3c9a2e/?instance=demo");
+                var screen = session.Start("teldetor-invite://0f3c9a2e/?instance=northbridge");
 
                 Assert.StartsWith("== InvitedView", screen);
+                Assert.Contains("Northbridge", screen);
                 Assert.DoesNotContain("Invitation code", screen);
+                Assert.Equal("northbridge", Preferences.Get("ThemeName", null));
             }
 
             using (var session = new PhoneSession())
             {
                 session.Start();
 
-                var screen = session.Run("link teldetor-invite://0f3c9a2e/?instance=demo");
+                var screen = session.Run("tap Demo Students' Union", "tap Continue", "link teldetor-invite://0f3c9a2e/?instance=demo");
 
                 Assert.StartsWith("== InvitedView", screen);
                 Assert.DoesNotContain("Invitation code", screen);
             }
+        }
+
+        [Fact]
+        public void AContentLinkOnANewPhoneOpensTheStartScreen()
+        {
+            using var session = new PhoneSession();
+
+            Assert.StartsWith("== InstitutionSelectView", session.Start("ralbetra-content://?type=news&id=101"));
         }
 
         [Fact]

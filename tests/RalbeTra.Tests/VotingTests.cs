@@ -82,10 +82,9 @@ namespace RalbeTra.Tests
 
             screen = session.Run("tap OK", "tap Abstain");
             Assert.Contains("Do you want to abstain on this post?", screen);
-            session.Run("tap Abstain");
+            screen = session.Run("tap Abstain");
             Assert.True(session.Server.Store.GetVote(2, 601, 612).Abstained);
-
-            screen = session.Run("menu", "tap Elections", "item 1");
+            Assert.StartsWith("== ElectionPostView", screen);
             Assert.Contains("You have voted", screen);
         }
 
@@ -123,6 +122,7 @@ namespace RalbeTra.Tests
             screen = session.Run("tap Confirm vote");
             Assert.StartsWith("== ReferendumBallotView \"Motion 2: A free night bus\"", screen);
             Assert.Equal("Y", session.Server.Store.GetVote(2, 651, 652).ChoiceCode);
+            Assert.StartsWith("== ReferendumView", session.Run("back"));
         }
     }
 }

@@ -6,8 +6,8 @@ using Xamarin.Forms;
 namespace RalbeTra.Controls
 {
     /// <summary>
-    /// A picker over ItemsSource that keeps SelectedItem when the items arrive after it, shows
-    /// Placeholder while nothing is picked and runs SelectionChangedCommand with the picked item.
+    /// A picker over ItemsSource that keeps SelectedItem when the items arrive after it and runs
+    /// SelectionChangedCommand with the picked item. Placeholder is kept but not shown.
     /// </summary>
     public class CustomPickerView : ContentView
     {

@@ -64,11 +64,12 @@ namespace RalbeTra.Themes
                 background = (Color)Application.Current.Resources["AccentColour"];
             });
 
-            // The status bar is coloured only when an IEnvironment is registered; otherwise the
-            // call is skipped.
+            // The status bar is coloured and the launcher icon switched only when an IEnvironment
+            // is registered; otherwise the calls are skipped.
             if (IoCProvider.Current.TryResolve(out IEnvironment _environment))
             {
                 _environment?.SetStatusBarColor(Color.FromHex(RalbeTra.Common.Settings.TopBarBg), false); 
+                _environment?.ChangeIcon(RalbeTra.Common.Settings.IconName);
             }
 
         }

@@ -281,21 +281,6 @@ namespace RalbeTra.ViewModels
                 }
 
                 CollectionOptions = dto?.AvailableCollectionOptions;
-                // With exactly one collection point it is marked selected and submitted straight
-                // away. SubmitFulfilmentOption builds a collection request only when
-                // CollectionSelected is true, so this automatic submit only takes effect when
-                // option 1 has already selected collection.
-                if (CollectionOptions?.Count == 1)
-                {
-                    var firstCollectionOption = CollectionOptions?.FirstOrDefault();
-                    if (firstCollectionOption != null)
-                    {
-                        firstCollectionOption.Selected = true;
-                    }
-
-                    // Automatically select Collection
-                    await SubmitFulfilmentOption().ConfigureAwait(false);
-                }
 
                 // The first delivery option is preselected so that CreateDeliveryDto always finds
                 // a selected ProductId when there is at least one option.
@@ -307,6 +292,21 @@ namespace RalbeTra.ViewModels
 
                 DeliveryOptions = dto?.AvailableDeliveryOptions;
                 DeliveryInformation = dto?.DeliveryInformation;
+
+                // With exactly one collection point it is marked selected and submitted straight
+                // away. SubmitFulfilmentOption builds a collection request only when
+                // CollectionSelected is true, else a delivery request from the values set above.
+                if (CollectionOptions?.Count == 1)
+                {
+                    var firstCollectionOption = CollectionOptions?.FirstOrDefault();
+                    if (firstCollectionOption != null)
+                    {
+                        firstCollectionOption.Selected = true;
+                    }
+
+                    // Automatically select Collection
+                    await SubmitFulfilmentOption().ConfigureAwait(false);
+                }
             }
             catch (Exception ex)
             {

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Refit;
 using AsyncAwaitBestPractices.MVVM;
 using RalbeTra.Common;
 using RalbeTra.Models;
@@ -151,7 +152,7 @@ namespace RalbeTra.ViewModels
 
                 NoContentLabel = !Items.Any() ? AppResources.General_NoContent : string.Empty;
             }
-            catch (HttpRequestException ex)
+            catch (ApiRequestException ex) when (ex.InnerException is HttpRequestException)
             {
                 NoContentLabel = AppResources.Network_Connection_Error;
                 analyticsService?.TrackException(ex);
@@ -196,9 +197,9 @@ namespace RalbeTra.ViewModels
 
         async Task SearchItems(string query)
         {
-            // A new query always starts from page 1 so its results replace the old list; the
-            // threshold is not reset here.
+            // A new query always starts from page 1 so its results replace the old list.
             nextPage = 1;
+            ItemTreshold = 1;
             searchText = query;
 
             await Load();

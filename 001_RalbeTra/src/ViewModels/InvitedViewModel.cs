@@ -322,14 +322,18 @@ namespace RalbeTra.ViewModels
         /// <returns></returns>
         public override async Task InitialiseAsync(ParameterInvite parameter)
         {
-            // A link names the institution it was sent for; its settings and client are loaded
-            // first.
+            // A link names the institution it was sent for; LoadInstance loads its client and
+            // settings.
             if (parameter?.Instance != null)
+            {
                 await LoadInstance(parameter.Instance).ConfigureAwait(false);
-
-            // Settings are not forced here, so a cached copy for the current institution may be
-            // used.
-            await LoadValues(false).ConfigureAwait(false);
+            }
+            else
+            {
+                // Settings are not forced here, so a cached copy for the current institution may be
+                // used.
+                await LoadValues(false).ConfigureAwait(false);
+            }
 
             RegistrationCode = parameter?.Code;
 
@@ -486,12 +490,12 @@ namespace RalbeTra.ViewModels
                     var instituion = await applicationService.GetInstitution(instance).ConfigureAwait(false);
 #pragma warning restore CA1031 // Do not catch general exception types
 
-                    // Unlike selection from the list, ThemeName is not written here.
                     Settings.ApiBaseUrl = instituion.Url;
                     Settings.ApiKey = instituion.ApiKey;
                     Settings.TrackingId = instituion.TrackingId;
                     Settings.IconName = instituion.IconName;
                     Settings.InstitutionName = instituion.Name;
+                    Settings.ThemeName = instituion.ThemeName;
                     Settings.TopBarBg = "#" + instituion.TopBarBg;
                     Settings.TopBarText = "#" + instituion.TopBarText;
                     Settings.ButtonEnable = "#" + instituion.ButtonEnable;

@@ -124,7 +124,7 @@ namespace RalbeTra.ViewModels
                     var outcome = response?.Basket?.Items?.Any(p => p.Status != BasketStatusCode.Ok);
 
                     // A null response or item list leaves outcome null, which counts as false. The
-                    // popup shows only when at least one item's status is not Success.
+                    // popup shows only when at least one item's status is not Ok.
                     if (outcome.GetValueOrDefault())
                         await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = response.Basket?.StatusMessage, IsSuccess = true });
                     // Reloaded after the sync so the counts show the basket as it stands after

@@ -7,8 +7,6 @@ namespace RalbeTra.Views
     {
         public ElectionManifestoView()
         {
-            // Builds the XAML layout, including manifestoImg, which the scroll view uses as its
-            // parallax header.
             InitializeComponent();
         }
     }

@@ -17,12 +17,7 @@ namespace RalbeTra.Services.Api
         {
             settings = new RefitSettings(new NewtonsoftJsonContentSerializer());
             api = new Lazy<IApi>(CreateClient);
-            configApi = new Lazy<IConfigApi>(() =>
-            {
-                var client = new System.Net.Http.HttpClient(AuthenticatedHttpClientHandler.Instance) { BaseAddress = new Uri(Common.Settings.BaseUrl), Timeout = TimeSpan.FromSeconds(30) };
-                client.DefaultRequestHeaders.Add("Api-Key", Common.Constants.ApiKey);
-                return RestService.For<IConfigApi>(client, settings);
-            });
+            configApi = new Lazy<IConfigApi>(CreateConfigClient);
         }
 
         /// <summary>
@@ -39,8 +34,7 @@ namespace RalbeTra.Services.Api
                 BaseAddress = new Uri(Common.Settings.ApiBaseUrl), Timeout = TimeSpan.FromSeconds(30)
             };
 
-            // Uses the per-institution key from settings, whereas the initial client uses the
-            // constant key.
+            // Uses the per-institution key from settings.
             client.DefaultRequestHeaders.Add("Api-Key", Common.Settings.ApiKey);
 
             api = new Lazy<IApi>(() => RestService.For<IApi>(client, settings));
@@ -53,9 +47,23 @@ namespace RalbeTra.Services.Api
                 BaseAddress = new Uri(Common.Settings.ApiBaseUrl), Timeout = TimeSpan.FromSeconds(30)
             };
 
-            client.DefaultRequestHeaders.Add("Api-Key", Common.Constants.ApiKey);
+            // The constant key only while no institution is stored.
+            var apiKey = string.IsNullOrEmpty(Common.Settings.ApiKey) ? Common.Constants.ApiKey : Common.Settings.ApiKey;
+            client.DefaultRequestHeaders.Add("Api-Key", apiKey);
 
             return RestService.For<IApi>(client, settings);
+        }
+
+        private IConfigApi CreateConfigClient()
+        {
+            var client = new System.Net.Http.HttpClient(AuthenticatedHttpClientHandler.Instance)
+            {
+                BaseAddress = new Uri(Common.Settings.BaseUrl), Timeout = TimeSpan.FromSeconds(30)
+            };
+
+            client.DefaultRequestHeaders.Add("Api-Key", Common.Constants.ApiKey);
+
+            return RestService.For<IConfigApi>(client, settings);
         }
     }
 }

@@ -70,6 +70,12 @@ namespace RalbeTra.Services.Basket
             {
                 // A failed response may still carry a basket in its body; IsSuccess=false tells
                 // the caller it is not confirmed.
+                // A send that failed (no connection) has no body to read.
+                if (apiContent.Error is ApiRequestException)
+                {
+                    throw apiContent.Error;
+                }
+
                 var content = await ((ApiException)apiContent.Error).GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
                 
                 basketResponse.IsSuccess = false;
@@ -272,6 +278,12 @@ namespace RalbeTra.Services.Basket
                 // Only a 500 throws; other failures are expected to return a corrected basket in
                 // the body, flagged as unsuccessful.
                 if (apiContent.StatusCode == HttpStatusCode.InternalServerError)
+                {
+                    throw apiContent.Error;
+                }
+
+                // A send that failed (no connection) has no body to read.
+                if (apiContent.Error is ApiRequestException)
                 {
                     throw apiContent.Error;
                 }

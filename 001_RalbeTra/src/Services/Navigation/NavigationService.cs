@@ -77,10 +77,13 @@ namespace RalbeTra.Services.Navigation
             await MainThread.InvokeOnMainThreadAsync(async () =>
             {
                 // Popups go first, then modals, then the detail stack. While a popup is still
-                // animating out, the back request falls through to the page stacks below it.
-                if (PopupNavigation.Instance.PopupStack.Any() && !_IsPoppingPopup)
+                // animating out, the back request is spent on it and pops nothing.
+                if (PopupNavigation.Instance.PopupStack.Any())
                 {
-                    await PopupNavigation.Instance.PopAsync();
+                    if (!_IsPoppingPopup)
+                    {
+                        await PopupNavigation.Instance.PopAsync();
+                    }
                 }
                 else if (CurrentApplication.MainPage is MainView mainPage)
                 {
@@ -334,7 +337,8 @@ namespace RalbeTra.Services.Navigation
         private async Task ShowPage(NavigationPage navigation, Page page)
         {
             // The payment and web views are shown modally, each in its own navigation page so they
-            // get a navigation bar. Other pages are pushed unless the same type is already on top.
+            // get a navigation bar. Other pages are pushed; one of the same type on top is
+            // replaced, so duplicates do not stack.
             if (page is Views.Basket.BasketPaymentView || page is WebviewView)
             {
                 await navigation.Navigation.PushModalAsync(new CustomNavigationPage(page));
@@ -342,6 +346,12 @@ namespace RalbeTra.Services.Navigation
             else if (navigation.CurrentPage.GetType() != page.GetType())
             {
                 await navigation.PushAsync(page).ConfigureAwait(false);
+            }
+            else
+            {
+                var replaced = navigation.CurrentPage;
+                await navigation.PushAsync(page);
+                navigation.Navigation.RemovePage(replaced);
             }
         }
 
