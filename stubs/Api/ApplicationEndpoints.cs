@@ -109,23 +109,9 @@ namespace Api
                     return e == null ? null : ContentEndpoints.EventListItem(ctx, store, e);
                 case "organisation":
                     var o = store.FindOrganisation(r.Id);
-                    return o == null
-                        ? null
-                        : new
-                        {
-                            id = o.Id,
-                            contentType = ContentEndpoints.ContentType(ContentEndpoints.OrganisationContentType, "Organisation"),
-                            name = o.Name,
-                            title = o.Name,
-                            categoryName = o.CategoryName,
-                            organisationType = o.OrganisationType,
-                            shortDescription = o.ShortDescription,
-                            description = o.ShortDescription,
-                            imageUrl = o.ImageUrl,
-                            organisation = ContentEndpoints.OrganisationRef(store, o.ParentId ?? o.Id),
-                        };
+                    return o == null ? null : ContentEndpoints.OrganisationListItem(store, o);
                 case "election":
-                    var el = store.FindElection(r.Id);
+                    var el = store.FindVoting(r.Id);
                     return el == null
                         ? null
                         : new

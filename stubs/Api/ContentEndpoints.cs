@@ -21,25 +21,24 @@ namespace Api
             //   pageNumber (1-based; without it page 1; past the end an empty page),
             //   containsText (case-insensitive, in title / name),
             //   organisationId (+ includeChildOrganisations=True for its sub-organisations),
-            //   tag (news, events: items carrying that tag), category (events: category; organisations: categoryName),
-            //   organisationType (organisations). Other parameters (menu extras) are ignored.
+            //   category (events: category; organisations: categoryName). Other parameters (menu extras) are ignored.
             app.MapGet("/news/list", (HttpContext ctx) =>
                 List(ctx, store,
                     store.Data.News.OrderByDescending(n => n.PublishDate).ThenBy(n => n.Id),
-                    n => n.Title, n => n.OrganisationId, n => n.Tags, null, null,
+                    n => n.Title, n => n.OrganisationId, null,
                     n => NewsListItem(ctx, store, n)));
 
             app.MapGet("/events/list", (HttpContext ctx) =>
                 List(ctx, store,
                     store.Data.Events.OrderBy(e => e.StartDate).ThenBy(e => e.Id),
-                    e => e.Title, e => e.OrganisationId, e => e.Tags, e => e.Category, null,
+                    e => e.Title, e => e.OrganisationId, e => e.Category,
                     e => EventListItem(ctx, store, e)));
 
             app.MapGet("/organisations/list", (HttpContext ctx) =>
                 List(ctx, store,
                     store.Data.Organisations.OrderBy(o => o.Name, StringComparer.OrdinalIgnoreCase).ThenBy(o => o.Id),
-                    o => o.Name, o => o.Id, null, o => o.CategoryName, o => o.OrganisationType,
-                    o => OrganisationListItem(o)));
+                    o => o.Name, o => o.Id, o => o.CategoryName,
+                    o => OrganisationListItem(store, o)));
 
             app.MapGet("/news/{id:int}", (HttpContext ctx, int id) =>
             {
@@ -64,8 +63,7 @@ namespace Api
             Results.Json(new { message = $"There is no {what} with id {id}." }, statusCode: StatusCodes.Status404NotFound);
 
         static IResult List<T>(HttpContext ctx, Store store, IEnumerable<T> all,
-            Func<T, string> title, Func<T, int> organisationId, Func<T, List<string>> tags,
-            Func<T, string> category, Func<T, string> organisationType, Func<T, object> shape)
+            Func<T, string> title, Func<T, int> organisationId, Func<T, string> category, Func<T, object> shape)
         {
             var q = ctx.Request;
             if (!q.TryQueryInt("pageNumber", out var page) || !q.TryQueryInt("organisationId", out var orgId))
@@ -75,17 +73,9 @@ namespace Api
                 .Containing(q.Query["containsText"].ToString().Trim(), title)
                 .OfOrganisation(q, store, orgId, organisationId);
 
-            var tag = q.Query["tag"].ToString().Trim();
-            if (tag.Length > 0 && tags != null)
-                items = items.Where(i => (tags(i) ?? new List<string>()).Contains(tag, StringComparer.OrdinalIgnoreCase));
-
             var cat = q.Query["category"].ToString().Trim();
             if (cat.Length > 0 && category != null)
                 items = items.Where(i => string.Equals(category(i), cat, StringComparison.OrdinalIgnoreCase));
-
-            var type = q.Query["organisationType"].ToString().Trim();
-            if (type.Length > 0 && organisationType != null)
-                items = items.Where(i => string.Equals(organisationType(i), type, StringComparison.OrdinalIgnoreCase));
 
             return Results.Json(new { items = items.Page(page, store.Data.PageSize).Select(shape).ToList() });
         }
@@ -151,7 +141,8 @@ namespace Api
             url = EventUrl(ctx, e),
         };
 
-        public static object OrganisationListItem(OrganisationData o) => new
+        /// <summary>Its organisation is its parent, or itself at the top.</summary>
+        public static object OrganisationListItem(Store store, OrganisationData o) => new
         {
             id = o.Id,
             contentType = ContentType(OrganisationContentType, "Organisation"),
@@ -162,6 +153,7 @@ namespace Api
             shortDescription = o.ShortDescription,
             description = o.ShortDescription,
             imageUrl = o.ImageUrl,
+            organisation = OrganisationRef(store, o.ParentId ?? o.Id),
         };
 
         static object NewsDetail(HttpContext ctx, Store store, NewsData n) => new

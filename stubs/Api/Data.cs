@@ -28,8 +28,6 @@ namespace Api
 
         public List<EventData> Events { get; set; } = new List<EventData>();
 
-        public List<ElectionData> Elections { get; set; } = new List<ElectionData>();
-
         public HomeData Home { get; set; } = new HomeData();
 
         public List<MenuSectionData> Menu { get; set; } = new List<MenuSectionData>();
@@ -232,28 +230,6 @@ namespace Api
         public decimal Price { get; set; }
         public string TicketType { get; set; }
         public int? PerPersonLimit { get; set; }
-    }
-
-    /// <summary>
-    /// The home-feed view of an election or referendum. Voting developers: give the "elections" section
-    /// in data.json whatever more it needs (posts, motions...) and read it with Store.ReadSection.
-    /// </summary>
-    public sealed class ElectionData
-    {
-        public int Id { get; set; }
-
-        /// <summary>ElectionType: 0 Election, 1 Referendum.</summary>
-        public int Type { get; set; }
-
-        /// <summary>Home content type id: 17 election, 40 referendum.</summary>
-        public int ContentType { get; set; } = 17;
-
-        public int OrganisationId { get; set; }
-        public string Title { get; set; }
-        public string Description { get; set; }
-        public string ImageUrl { get; set; }
-        public ElectionStatusData Status { get; set; } = new ElectionStatusData();
-        public PollingData Polling { get; set; } = new PollingData();
     }
 
     public sealed class ElectionStatusData

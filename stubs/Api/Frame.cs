@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -99,6 +100,14 @@ namespace Api
 
         public static IResult PlainText(string text, int statusCode) =>
             Results.Text(text, "text/plain", Encoding.UTF8, statusCode);
+
+        /// <summary>A whole HTML page headed by its title; "{base}", "{institution}" and "{theme}" in title and body are expanded.</summary>
+        public static IResult HtmlPage(this HttpContext ctx, string title, string bodyHtml, int statusCode = StatusCodes.Status200OK, InstitutionData institution = null)
+        {
+            var t = WebUtility.HtmlEncode(ctx.Expand(title ?? string.Empty, institution));
+            return Results.Content("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + t + "</title></head>\n<body>\n<h1>" + t +
+                "</h1>\n" + ctx.Expand(bodyHtml ?? string.Empty, institution) + "\n</body></html>\n", "text/html; charset=utf-8", Encoding.UTF8, statusCode);
+        }
 
         /// <summary>
         /// The request's JSON body as T (names case-insensitive, as the app sends PascalCase), or null

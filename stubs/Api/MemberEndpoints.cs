@@ -4,7 +4,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -56,10 +55,8 @@ namespace Api
                     ? $"mslmobile://?code={code}"
                     : $"mslmobile://?message={Uri.EscapeDataString(error)}";
                 ctx.Response.Headers.Location = location;
-                var html = "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Sign in</title></head><body><h1>Sign in</h1><p>" +
-                           (code != null ? "You are signed in. Returning to the app..." : WebUtility.HtmlEncode(error)) +
-                           "</p><p><a href=\"" + WebUtility.HtmlEncode(location) + "\">Continue</a></p></body></html>";
-                return Results.Content(html, "text/html; charset=utf-8", Encoding.UTF8, StatusCodes.Status302Found);
+                return ctx.HtmlPage("Sign in", "<p>" + (code != null ? "You are signed in. Returning to the app..." : WebUtility.HtmlEncode(error)) +
+                    "</p><p><a href=\"" + WebUtility.HtmlEncode(location) + "\">Continue</a></p>", StatusCodes.Status302Found);
             });
 
             // GET /registration/help → the help page's URL as plain text.

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -106,11 +105,7 @@ namespace Api
                     .Where(a => a != null)
                     .SelectMany(a => new[] { a.Id, a.SubmissionId })
                     .Where(i => i != 0);
-                var c = body.EmergencyContactInfo;
-                var contact = c == null
-                    ? null
-                    : new ShopContactRecord { Name = c.Name, Relationship = c.Relationship, PhoneNumber = c.PhoneNumber, EmailAddress = c.EmailAddress };
-                return Results.Json(store.SubmitSubmissionRequirements(ctx.Session(), ids, contact));
+                return Results.Json(store.SubmitSubmissionRequirements(ctx.Session(), ids, body.EmergencyContactInfo));
             }).RequireMember();
 
             app.MapGet("/basket/fulfilment", (HttpContext ctx) => Results.Json(store.GetFulfilment(ctx.Session()))).RequireMember();
@@ -157,11 +152,10 @@ namespace Api
                     return BillingNotFound(ctx);
                 var location = $"{ctx.BaseUrl()}/billing/{Uri.EscapeDataString(p.PaymentId)}/result";
                 ctx.Response.Headers.Location = location;
-                var html = Page("Card payment",
+                return ctx.HtmlPage("Card payment",
                     $"<p>{WebUtility.HtmlEncode(p.ShopName)}: {WebUtility.HtmlEncode(Store.Money(p.Total))}</p>" +
                     $"<p>Payment reference {WebUtility.HtmlEncode(p.PaymentReference)}. Contacting your card issuer...</p>" +
-                    $"<p><a href=\"{WebUtility.HtmlEncode(location)}\">Continue</a></p>");
-                return Results.Content(html, "text/html; charset=utf-8", Encoding.UTF8, StatusCodes.Status302Found);
+                    $"<p><a href=\"{WebUtility.HtmlEncode(location)}\">Continue</a></p>", StatusCodes.Status302Found);
             });
 
             // GET /billing/{paymentId}/result: the final page, "Payment declined", with
@@ -172,11 +166,10 @@ namespace Api
                 if (p == null || p.PaymentId != paymentId || p.IsZeroPayment)
                     return BillingNotFound(ctx);
                 store.Log($"billing page: payment {p.PaymentReference} of {Store.Money(p.Total)} declined");
-                var html = Page("Payment declined",
+                return ctx.HtmlPage("Payment declined",
                     $"<p>Payment declined. Your card issuer declined the payment of {WebUtility.HtmlEncode(Store.Money(p.Total))} " +
                     $"to {WebUtility.HtmlEncode(p.ShopName)} (reference {WebUtility.HtmlEncode(p.PaymentReference)}). No money has been taken.</p>" +
                     "<form><input type=\"hidden\" id=\"ProcessComplete\" name=\"ProcessComplete\" value=\"declined\"></form>");
-                return Results.Content(html, "text/html; charset=utf-8", Encoding.UTF8, StatusCodes.Status200OK);
             });
         }
 
@@ -198,12 +191,7 @@ namespace Api
         }
 
         static IResult BillingNotFound(HttpContext ctx) =>
-            Results.Content(Page("Payment not found", "<p>This payment is not known. Please return to the app and try again.</p>"),
-                "text/html; charset=utf-8", Encoding.UTF8, StatusCodes.Status404NotFound);
-
-        static string Page(string title, string body) =>
-            "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode(title) +
-            "</title></head>\n<body>\n<h1>" + WebUtility.HtmlEncode(title) + "</h1>\n" + body + "\n</body></html>\n";
+            ctx.HtmlPage("Payment not found", "<p>This payment is not known. Please return to the app and try again.</p>", StatusCodes.Status404NotFound);
 
         // ------------------------------------------------------------------ request bodies (PascalCase from the app)
 
@@ -226,21 +214,13 @@ namespace Api
         sealed class SubmissionBody
         {
             public List<SubmissionAgreement> Agreements { get; set; }
-            public SubmissionContact EmergencyContactInfo { get; set; }
+            public ShopContactRecord EmergencyContactInfo { get; set; }
         }
 
         sealed class SubmissionAgreement
         {
             public int Id { get; set; }
             public int SubmissionId { get; set; }
-        }
-
-        sealed class SubmissionContact
-        {
-            public string Name { get; set; }
-            public string Relationship { get; set; }
-            public string PhoneNumber { get; set; }
-            public string EmailAddress { get; set; }
         }
     }
 }

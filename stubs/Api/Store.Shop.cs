@@ -296,7 +296,7 @@ namespace Api
                         Relationship = given?.Relationship ?? string.Empty,
                         PhoneNumber = given?.PhoneNumber ?? string.Empty,
                         EmailAddress = given?.EmailAddress ?? string.Empty,
-                        LastUpdated = given?.Given,
+                        LastUpdated = given?.LastUpdated,
                         RequiresReview = s.Contact == null,
                     };
                 }
@@ -346,7 +346,7 @@ namespace Api
                             Relationship = contact.Relationship.Trim(),
                             PhoneNumber = contact.PhoneNumber.Trim(),
                             EmailAddress = contact.EmailAddress.Trim(),
-                            Given = DateTime.Now,
+                            LastUpdated = DateTime.Now,
                         };
                         s.Contact = record;
                         shopSavedContacts[s.MemberId] = record;
@@ -663,18 +663,6 @@ namespace Api
             }
         }
 
-        /// <summary>Every payment registered so far (copies), oldest first.</summary>
-        public IReadOnlyList<ShopPaymentRecord> Payments
-        {
-            get
-            {
-                lock (gate)
-                {
-                    return shopPayments.Select(p => p.Copy()).ToArray();
-                }
-            }
-        }
-
         ShopPaymentRecord FindPaymentUnlocked(string reference, int? memberId)
         {
             reference = reference?.Trim();
@@ -720,16 +708,7 @@ namespace Api
                     ShopName = p.ShopName,
                     TransactionDate = p.Completed.Value,
                     Total = p.Total,
-                    Items = p.Lines.Select(l => new PurchaseLine
-                    {
-                        ProductId = l.ProductId,
-                        Name = l.Name,
-                        ProductType = l.ProductType,
-                        OrganisationId = l.OrganisationId,
-                        Qty = l.Qty,
-                        UnitPrice = l.UnitPrice,
-                        LineTotal = l.LineTotal,
-                    }).ToList(),
+                    Items = p.Lines.Select(l => l.Copy()).ToList(),
                 },
                 MembershipProductIds = p.Lines
                     .Where(l => l.ProductType == "M" && FindMembershipOffer(l.ProductId).Offer != null)
@@ -1143,9 +1122,6 @@ namespace Api
 
         /// <summary>Browsable products (regular products, ticket and membership products), by id.</summary>
         public IReadOnlyDictionary<int, ShopProductData> Products => products;
-
-        /// <summary>Every id that can go in a basket (simple products, variants, tickets, memberships), by id.</summary>
-        public IReadOnlyDictionary<int, ShopSku> Skus => skus;
 
         internal static ShopCatalogue Load(Store store)
         {
@@ -1677,14 +1653,14 @@ namespace Api
         public List<int> MembershipProductIds = new List<int>();
     }
 
-    /// <summary>An emergency contact as given for a basket.</summary>
-    public sealed class ShopContactRecord
+    /// <summary>An emergency contact as the app posts it and a basket keeps it (LastUpdated: when given).</summary>
+    public class ShopContactRecord
     {
         public string Name { get; set; }
         public string Relationship { get; set; }
         public string PhoneNumber { get; set; }
         public string EmailAddress { get; set; }
-        public DateTime? Given { get; set; }
+        public DateTime? LastUpdated { get; set; }
     }
 
     /// <summary>A registered payment. Card payments stay unpaid unless a test calls Store.MarkPaymentPaid.</summary>
@@ -1728,16 +1704,7 @@ namespace Api
         public ShopPaymentRecord Copy()
         {
             var copy = (ShopPaymentRecord)MemberwiseClone();
-            copy.Lines = Lines.Select(l => new PurchaseLine
-            {
-                ProductId = l.ProductId,
-                Name = l.Name,
-                ProductType = l.ProductType,
-                OrganisationId = l.OrganisationId,
-                Qty = l.Qty,
-                UnitPrice = l.UnitPrice,
-                LineTotal = l.LineTotal,
-            }).ToList();
+            copy.Lines = Lines.Select(l => l.Copy()).ToList();
             return copy;
         }
     }
@@ -2017,18 +1984,13 @@ namespace Api
         public DateTime? LastAgreementDate { get; set; }
     }
 
-    public sealed class ShopEmergencyContactDto
+    public sealed class ShopEmergencyContactDto : ShopContactRecord
     {
         public int SubmissionId { get; set; }
         public string Title { get; set; }
         public string Text { get; set; }
         public string ConfirmationText { get; set; }
-        public string Name { get; set; }
-        public string Relationship { get; set; }
-        public string PhoneNumber { get; set; }
-        public string EmailAddress { get; set; }
         public bool RequiresReview { get; set; }
-        public DateTime? LastUpdated { get; set; }
     }
 
     public sealed class ShopBasketAgreementDto

@@ -17,7 +17,6 @@ namespace Api
         // Numbers as the app's enums have them (RalbeTra.Enumerations, ElectionEnum.cs).
         public const int ElectionTypeElection = 0;
         public const int ElectionTypeReferendum = 1;
-        public const int StatusNominationsOpen = 2;
         public const int StatusPollingOpen = 7;
         public const int StatusPollingClosed = 11;
         public const int PollingOpen = 0;
@@ -26,16 +25,12 @@ namespace Api
         public const int VoterEligible = 1;
         public const int VoterNotEligible = 2;
         public const int VoterAlreadyVoted = 3;
-        public const int BallotStv = 0;
         public const int BallotFptp = 1;
-        public const int ManifestoAppView = 0;
-        public const int ManifestoWebView = 1;
 
         List<VotingElectionData> votingElections;
         readonly HashSet<(int ElectionId, int MemberId)> termsAccepted = new HashSet<(int, int)>();
         readonly Dictionary<(int ElectionId, int MemberId), SortedSet<int>> selfDefinitions = new Dictionary<(int, int), SortedSet<int>>();
         readonly Dictionary<(int ElectionId, int BallotId, int MemberId), VoteRecord> votes = new Dictionary<(int, int, int), VoteRecord>();
-        readonly Dictionary<int, (int PollingStatus, int StatusValue, string Message)> pollingOverrides = new Dictionary<int, (int, int, string)>();
 
         // ------------------------------------------------------------------ catalogue
 
@@ -119,31 +114,9 @@ namespace Api
 
         // ------------------------------------------------------------------ polls
 
-        /// <summary>
-        /// Changes an election's (or referendum's) polling status and status value while the server
-        /// runs (e.g. close the polls in the middle of a test: SetPolling(601, Store.PollingClosed,
-        /// Store.StatusPollingClosed, "The polls have closed.")). Applies to the /voting endpoints.
-        /// </summary>
-        public void SetPolling(int electionId, int pollingStatus, int statusValue, string message = null)
-        {
-            var e = FindVoting(electionId) ?? throw new ArgumentException($"no election {electionId}");
-            lock (gate)
-            {
-                pollingOverrides[electionId] = (pollingStatus, statusValue, message ?? e.Status.Message);
-            }
-        }
-
-        /// <summary>The election's polling status, status value and message now (data.json, or as SetPolling changed them).</summary>
-        public (int PollingStatus, int StatusValue, string Message) PollingState(VotingElectionData e)
-        {
-            lock (gate)
-            {
-                if (pollingOverrides.TryGetValue(e.Id, out var o))
-                    return o;
-            }
-
-            return (e.Polling.Status, e.Status.Value, e.Status.Message ?? string.Empty);
-        }
+        /// <summary>The election's polling status, status value and message, as data.json has them.</summary>
+        public (int PollingStatus, int StatusValue, string Message) PollingState(VotingElectionData e) =>
+            (e.Polling.Status, e.Status.Value, e.Status.Message ?? string.Empty);
 
         /// <summary>Null when votes are taken now, else the reason (as the user reads it).</summary>
         public string PollsRefusal(VotingElectionData e)

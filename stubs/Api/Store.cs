@@ -1,7 +1,7 @@
 // Stand-in for the app's back-end server: its state. Content comes from data.json (read once); what
 // users do (registrations, PINs, invitations, sessions, push tokens, purchases, memberships) is kept
-// in memory under one lock. The class is partial so that later groups (shop, voting) can add their
-// own state in files of their own (e.g. Store.Shop.cs) under the same `gate` lock.
+// in memory under one lock. The class is partial: the shop and voting keep their state in
+// Store.Shop.cs and Store.Voting.cs under the same `gate` lock.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,9 +66,6 @@ namespace Api
             }
         }
 
-        /// <summary>Raised (outside the lock) for every line written by <see cref="Log"/>.</summary>
-        public event Action<string> Logged;
-
         public string DataFilePath { get; }
 
         /// <summary>The typed content of data.json. Treat as read-only.</summary>
@@ -85,7 +82,6 @@ namespace Api
             }
 
             Console.WriteLine(line);
-            Logged?.Invoke(line);
         }
 
         /// <summary>A snapshot of every line logged so far.</summary>
@@ -126,21 +122,6 @@ namespace Api
 
         public OrganisationData FindOrganisation(int id) => Data.Organisations.FirstOrDefault(o => o.Id == id);
 
-        public ElectionData FindElection(int id) => Data.Elections.FirstOrDefault(e => e.Id == id);
-
-        /// <summary>The event ticket with this id (a shop product id, 800-series) and its event; (null, null) if none.</summary>
-        public (EventData Event, TicketData Ticket) FindTicket(int ticketId)
-        {
-            foreach (var e in Data.Events)
-            {
-                var t = e.Tickets?.FirstOrDefault(x => x.Id == ticketId);
-                if (t != null)
-                    return (e, t);
-            }
-
-            return (null, null);
-        }
-
         /// <summary>The membership product with this id (900-series) and the organisation selling it; (null, null) if none.</summary>
         public (OrganisationData Organisation, MembershipOfferData Offer) FindMembershipOffer(int productId)
         {
@@ -169,17 +150,6 @@ namespace Api
         }
 
         // ------------------------------------------------------------------ members
-
-        public IReadOnlyList<MemberRecord> Members
-        {
-            get
-            {
-                lock (gate)
-                {
-                    return members.Values.OrderBy(m => m.Id).ToArray();
-                }
-            }
-        }
 
         public MemberRecord GetMember(int id)
         {
@@ -240,27 +210,6 @@ namespace Api
             if (sendEmail)
                 Log($"invitation sent to {member.EmailAddress}: {InvitationLink(code, member.Institution)}");
             return code;
-        }
-
-        /// <summary>Every invitation issued so far (used or not).</summary>
-        public IReadOnlyList<InvitationRecord> Invitations
-        {
-            get
-            {
-                lock (gate)
-                {
-                    return invitations.Values.OrderBy(i => i.Issued).Select(i => i.Copy()).ToArray();
-                }
-            }
-        }
-
-        /// <summary>The most recent invitation code issued to the member (used or not), or null.</summary>
-        public string LastInvitationCode(int memberId)
-        {
-            lock (gate)
-            {
-                return invitations.Values.Where(i => i.MemberId == memberId).OrderBy(i => i.Issued).LastOrDefault()?.Code;
-            }
         }
 
         /// <summary>
@@ -420,12 +369,6 @@ namespace Api
             }
         }
 
-        public MemberRecord MemberForSession(string sessionId)
-        {
-            var s = GetSession(sessionId);
-            return s == null ? null : GetMember(s.MemberId);
-        }
-
         /// <summary>Every live session.</summary>
         public IReadOnlyList<SessionRecord> Sessions
         {
@@ -552,15 +495,6 @@ namespace Api
         }
 
         // ------------------------------------------------------------------ purchases and memberships (hooks for the shop)
-
-        /// <summary>A new unique transaction id ("T-2001", "T-2002", ...).</summary>
-        public string NextTransactionId()
-        {
-            lock (gate)
-            {
-                return "T-" + nextTransactionNumber++;
-            }
-        }
 
         /// <summary>
         /// Records a completed purchase for the member (shown by /members/purchasehistory). Fills in
@@ -748,8 +682,6 @@ namespace Api
 
         /// <summary>When the code was used to register; null while unused.</summary>
         public DateTime? Used { get; set; }
-
-        internal InvitationRecord Copy() => (InvitationRecord)MemberwiseClone();
     }
 
     public sealed class SessionRecord
@@ -797,6 +729,8 @@ namespace Api
         public int Qty { get; set; }
         public decimal UnitPrice { get; set; }
         public decimal LineTotal { get; set; }
+
+        public PurchaseLine Copy() => (PurchaseLine)MemberwiseClone();
     }
 
     /// <summary>A membership of an organisation as membership history shows it.</summary>

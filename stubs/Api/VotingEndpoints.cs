@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -172,12 +171,11 @@ namespace Api
             {
                 var (_, post, c) = store.FindCandidate(candidateId);
                 if (c == null || !c.HasManifesto)
-                    return Results.Content(PageEndpoints.Html(ctx, null, "Manifesto not found", "<p>There is no manifesto for this candidate.</p>"),
-                        "text/html; charset=utf-8", Encoding.UTF8, StatusCodes.Status404NotFound);
+                    return ctx.HtmlPage("Manifesto not found", "<p>There is no manifesto for this candidate.</p>", StatusCodes.Status404NotFound);
                 var body = $"<p><strong>Candidate for {WebUtility.HtmlEncode(post.Title)}</strong></p>" +
                            (string.IsNullOrEmpty(Slate(c).Name) ? string.Empty : $"<p>{WebUtility.HtmlEncode(Slate(c).Name)}</p>") +
                            $"<p><em>{WebUtility.HtmlEncode(c.Manifesto.Slogan ?? c.Slogan ?? string.Empty)}</em></p>" + c.Manifesto.Text;
-                return Results.Content(PageEndpoints.Html(ctx, null, c.Name, body), "text/html; charset=utf-8", Encoding.UTF8);
+                return ctx.HtmlPage(c.Name, body);
             });
 
             // GET /voting/election/{id}/{postId}/ballot and /candidates → ElectionBallot (id = the post id).
