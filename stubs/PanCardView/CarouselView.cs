@@ -39,8 +39,7 @@ namespace PanCardView
                 typeof(CarouselView),
                 0,
                 BindingMode.TwoWay,
-                coerceValue: (bindable, value) => ((CarouselView)bindable).CoerceIndex((int)value),
-                propertyChanged: (bindable, oldValue, newValue) => ((CarouselView)bindable).UpdateCurrentView());
+                coerceValue: (bindable, value) => ((CarouselView)bindable).CoerceIndex((int)value));
 
         private static readonly BindablePropertyKey ItemsCountPropertyKey =
             BindableProperty.CreateReadOnly(
@@ -50,15 +49,6 @@ namespace PanCardView
                 0);
 
         public static readonly BindableProperty ItemsCountProperty = ItemsCountPropertyKey.BindableProperty;
-
-        private static readonly BindablePropertyKey CurrentViewPropertyKey =
-            BindableProperty.CreateReadOnly(
-                nameof(CurrentView),
-                typeof(View),
-                typeof(CarouselView),
-                null);
-
-        public static readonly BindableProperty CurrentViewProperty = CurrentViewPropertyKey.BindableProperty;
 
         private readonly StackLayout _cardsLayout;
         private readonly List<View> _itemViews = new List<View>();
@@ -102,20 +92,6 @@ namespace PanCardView
             get => (int)GetValue(ItemsCountProperty);
             private set => SetValue(ItemsCountPropertyKey, value);
         }
-
-        /// <summary>
-        /// The card at SelectedIndex, or null with no items.
-        /// </summary>
-        public View CurrentView
-        {
-            get => (View)GetValue(CurrentViewProperty);
-            private set => SetValue(CurrentViewPropertyKey, value);
-        }
-
-        /// <summary>
-        /// Every card, in item order.
-        /// </summary>
-        public IReadOnlyList<View> ItemViews => _itemViews.ToArray();
 
         private static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -161,8 +137,6 @@ namespace PanCardView
             {
                 SelectedIndex = index;
             }
-
-            UpdateCurrentView();
         }
 
         private View CreateItemView(object item)
@@ -195,12 +169,6 @@ namespace PanCardView
             }
 
             return index >= count ? count - 1 : index;
-        }
-
-        private void UpdateCurrentView()
-        {
-            var index = SelectedIndex;
-            CurrentView = index >= 0 && index < _itemViews.Count ? _itemViews[index] : null;
         }
     }
 }

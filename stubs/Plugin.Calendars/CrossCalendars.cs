@@ -64,16 +64,7 @@ namespace Plugin.Calendars
                 if (!target.CanEditEvents || !calendar.CanEditEvents)
                     throw new ArgumentException($"The calendar '{target.Name}' is read-only.", nameof(calendar));
 
-                var updated = false;
-                if (string.IsNullOrEmpty(calendarEvent.ExternalID))
-                {
-                    calendarEvent.ExternalID = Guid.NewGuid().ToString();
-                }
-                else
-                {
-                    foreach (var stored in calendars)
-                        updated |= stored.Events.RemoveAll(p => p.ExternalID == calendarEvent.ExternalID) > 0;
-                }
+                calendarEvent.ExternalID = Guid.NewGuid().ToString();
 
                 target.Events.Add(new CalendarEvent
                 {
@@ -89,7 +80,7 @@ namespace Plugin.Calendars
                 Save(calendars);
 
                 var location = string.IsNullOrEmpty(calendarEvent.Location) ? string.Empty : $" at {calendarEvent.Location}";
-                Phone.Report($"calendar entry {(updated ? "updated" : "added")}: {calendarEvent.Name} {Period(calendarEvent.Start, calendarEvent.End)} in {target.Name}{location}");
+                Phone.Report($"calendar entry added: {calendarEvent.Name} {Period(calendarEvent.Start, calendarEvent.End)} in {target.Name}{location}");
             }
             return Task.CompletedTask;
         }

@@ -7,12 +7,8 @@ namespace TinyIoC
     public class TinyIoCResolutionException : Exception
     {
         public TinyIoCResolutionException(Type type, string reason, Exception innerException = null)
-            : base($"Unable to resolve type: {type?.FullName}: {reason}", innerException)
+            : base($"The container cannot give a {type?.FullName}: {reason}", innerException)
         {
-            ResolveType = type;
         }
-
-        /// <summary>The type that could not be resolved.</summary>
-        public Type ResolveType { get; }
     }
 }

@@ -17,35 +17,6 @@ namespace Xamarin.Essentials
                 Phone.MainThread.Post(action);
         }
 
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            return InvokeOnMainThreadAsync(() =>
-            {
-                action();
-                return true;
-            });
-        }
-
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func)
-        {
-            if (IsMainThread)
-                return Task.FromResult(func());
-
-            var completion = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-            Phone.MainThread.Post(() =>
-            {
-                try
-                {
-                    completion.SetResult(func());
-                }
-                catch (Exception ex)
-                {
-                    completion.SetException(ex);
-                }
-            });
-            return completion.Task;
-        }
-
         public static Task InvokeOnMainThreadAsync(Func<Task> funcTask)
         {
             if (IsMainThread)

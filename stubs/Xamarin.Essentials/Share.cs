@@ -34,10 +34,6 @@ namespace Xamarin.Essentials
 
     public class EmailMessage
     {
-        public string Subject { get; set; }
-
-        public string Body { get; set; }
-
         public List<string> To { get; set; } = new List<string>();
     }
 
@@ -46,25 +42,13 @@ namespace Xamarin.Essentials
         public static Task ComposeAsync(EmailMessage message)
         {
             var to = message?.To == null ? string.Empty : string.Join(", ", message.To.Where(p => !string.IsNullOrEmpty(p)));
-            var line = $"e-mail to {to}";
-            if (!string.IsNullOrEmpty(message?.Subject))
-                line += $" subject \"{message.Subject}\"";
-            if (!string.IsNullOrEmpty(message?.Body))
-                line += $" body \"{message.Body}\"";
-            Phone.Report(line);
+            Phone.Report($"e-mail to {to}");
             return Task.CompletedTask;
         }
     }
 
     public static class Browser
     {
-        public static Task OpenAsync(string uri)
-        {
-            if (string.IsNullOrWhiteSpace(uri))
-                throw new ArgumentNullException(nameof(uri));
-            return OpenAsync(new Uri(uri));
-        }
-
         public static Task OpenAsync(Uri uri)
         {
             if (uri == null)

@@ -8,10 +8,9 @@ using ZXing.Common;
 namespace ZXing.Net.Mobile.Forms
 {
     /// <summary>
-    /// Encodes BarcodeValue with ZXing.Net whenever the value, format or options change. The bars
-    /// are kept in Matrix (width and height from BarcodeOptions, 300 when unset); a value that
-    /// cannot be encoded in the format leaves Matrix null and its message in EncodeError. An empty
-    /// value encodes nothing.
+    /// Encodes BarcodeValue with ZXing.Net whenever the value, format or options change (width and
+    /// height from BarcodeOptions, 300 when unset); a value that cannot be encoded in the format
+    /// leaves its message in EncodeError. An empty value encodes nothing.
     /// </summary>
     public class ZXingBarcodeImageView : Image
     {
@@ -41,15 +40,6 @@ namespace ZXing.Net.Mobile.Forms
                 null,
                 propertyChanged: OnBarcodeChanged);
 
-        private static readonly BindablePropertyKey MatrixPropertyKey =
-            BindableProperty.CreateReadOnly(
-                nameof(Matrix),
-                typeof(BitMatrix),
-                typeof(ZXingBarcodeImageView),
-                null);
-
-        public static readonly BindableProperty MatrixProperty = MatrixPropertyKey.BindableProperty;
-
         private static readonly BindablePropertyKey EncodeErrorPropertyKey =
             BindableProperty.CreateReadOnly(
                 nameof(EncodeError),
@@ -78,15 +68,6 @@ namespace ZXing.Net.Mobile.Forms
         }
 
         /// <summary>
-        /// The encoded bars (true is dark), or null when nothing is encoded.
-        /// </summary>
-        public BitMatrix Matrix
-        {
-            get => (BitMatrix)GetValue(MatrixProperty);
-            private set => SetValue(MatrixPropertyKey, value);
-        }
-
-        /// <summary>
         /// Why the last encoding failed, or null.
         /// </summary>
         public string EncodeError
@@ -106,7 +87,6 @@ namespace ZXing.Net.Mobile.Forms
 
             if (string.IsNullOrEmpty(value))
             {
-                Matrix = null;
                 EncodeError = null;
                 return;
             }
@@ -117,12 +97,11 @@ namespace ZXing.Net.Mobile.Forms
 
             try
             {
-                Matrix = new global::ZXing.MultiFormatWriter().encode(value, BarcodeFormat, width, height, options?.Hints);
+                new global::ZXing.MultiFormatWriter().encode(value, BarcodeFormat, width, height, options?.Hints);
                 EncodeError = null;
             }
             catch (Exception ex)
             {
-                Matrix = null;
                 EncodeError = ex.Message;
             }
         }

@@ -14,8 +14,6 @@ namespace Android.App
 
         public Views.Window Window { get; } = new Views.Window();
 
-        public bool IsFinishing { get; private set; }
-
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -28,11 +26,7 @@ namespace Android.App
 
         public void StartActivity(Intent intent) => ActivityStack.Start(intent);
 
-        public virtual void Finish()
-        {
-            IsFinishing = true;
-            ActivityStack.Remove(this);
-        }
+        public virtual void Finish() => ActivityStack.Remove(this);
 
         internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
 
@@ -61,15 +55,12 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
         public string Theme { get; set; }
         public bool Exported { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -84,7 +75,5 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions) => Actions = actions;
 
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Android.Content: contexts, intents and component names, and the package manager
-// of Android.Content.PM that keeps each component's enabled state.
+// of Android.Content.PM that reports each component's enabled state.
 using System;
-using System.Collections.Generic;
 using Android.Runtime;
 
 namespace Android.Content
@@ -27,10 +26,6 @@ namespace Android.Content
 
     public class Intent
     {
-        public const string ActionView = "android.intent.action.VIEW";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-
         public Intent(Context context, Type type) => ComponentType = type;
 
         public Type ComponentType { get; }
@@ -74,36 +69,18 @@ namespace Android.Content.PM
 
     public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
 
-    [Flags]
-    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, UiMode = 0x200, ScreenLayout = 0x100, SmallestScreenSize = 0x800 }
-
     public enum ComponentEnabledState { Default = 0, Enabled = 1, Disabled = 2 }
 
     [Flags]
     public enum ComponentEnableOption { DontKillApp = 1 }
 
-    /// <summary>
-    /// The phone's package manager: remembers which components (such as launcher aliases) are
-    /// enabled and reports each change.
-    /// </summary>
+    /// <summary>The phone's package manager: reports each component (such as a launcher alias) enabled or disabled.</summary>
     public class PackageManager
     {
         internal static PackageManager Instance { get; } = new PackageManager();
 
-        readonly Dictionary<string, ComponentEnabledState> states = new Dictionary<string, ComponentEnabledState>();
-
-        public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags)
-        {
-            lock (states)
-                states[componentName.ClassName] = newState;
+        public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags) =>
             Phone.Report($"component {componentName.ClassName} {newState.ToString().ToLowerInvariant()}");
-        }
-
-        public ComponentEnabledState GetComponentEnabledSetting(ComponentName componentName)
-        {
-            lock (states)
-                return states.TryGetValue(componentName.ClassName, out var state) ? state : ComponentEnabledState.Default;
-        }
     }
 }
 

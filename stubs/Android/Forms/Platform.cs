@@ -18,8 +18,6 @@ namespace Xamarin.Forms.Platform.Android
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle)
         {
             Device.PlatformServices = new PhonePlatformServices();
@@ -28,7 +26,6 @@ namespace Xamarin.Forms.Platform.Android
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
             Ticker.SetDefault(new PhoneTicker());
-            IsInitialized = true;
         }
     }
 

@@ -1,5 +1,4 @@
-// Stand-in for Android.Views: the activity's window, whose status-bar colour and flags the phone
-// records and reports.
+// Stand-in for Android.Views: the activity's window, whose status-bar colour the phone reports.
 using System;
 using Android.Runtime;
 
@@ -25,20 +24,16 @@ namespace Android.Views
 
     public class Window
     {
-        public WindowManagerFlags Flags { get; private set; }
-
         public View DecorView { get; } = new View();
 
-        public Graphics.Color StatusBarColor { get; private set; }
-
-        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
-
-        public void SetStatusBarColor(Graphics.Color color)
+        public void AddFlags(WindowManagerFlags flags)
         {
-            StatusBarColor = color;
-            Phone.Report($"status bar colour {color}");
         }
+
+        public void ClearFlags(WindowManagerFlags flags)
+        {
+        }
+
+        public void SetStatusBarColor(Graphics.Color color) => Phone.Report($"status bar colour {color}");
     }
 }

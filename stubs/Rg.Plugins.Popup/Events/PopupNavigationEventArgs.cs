@@ -7,14 +7,8 @@ namespace Rg.Plugins.Popup.Events
 {
     public class PopupNavigationEventArgs : EventArgs
     {
-        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
-        {
-            Page = page;
-            IsAnimated = isAnimated;
-        }
+        public PopupNavigationEventArgs(PopupPage page) => Page = page;
 
         public PopupPage Page { get; }
-
-        public bool IsAnimated { get; }
     }
 }

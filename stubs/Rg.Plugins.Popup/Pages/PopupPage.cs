@@ -1,7 +1,6 @@
 // Stands in for Rg.Plugins.Popup's PopupPage: a ContentPage shown over the current page by PopupNavigation.
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 
 using Rg.Plugins.Popup.Interfaces.Animations;
 using Rg.Plugins.Popup.Services;
@@ -43,22 +42,6 @@ namespace Rg.Plugins.Popup.Pages
         {
             get => (IPopupAnimation)GetValue(AnimationProperty);
             set => SetValue(AnimationProperty, value);
-        }
-
-        /// <summary>
-        /// The phone calls this when the user taps outside the popup's content. The popup is removed
-        /// from the popup stack when CloseWhenBackgroundIsClicked is true and it is on the stack.
-        /// Returns whether it was closed.
-        /// </summary>
-        public async Task<bool> SendBackgroundClick()
-        {
-            if (!CloseWhenBackgroundIsClicked || !PopupNavigation.Instance.PopupStack.Contains(this))
-            {
-                return false;
-            }
-
-            await PopupNavigation.Instance.RemovePageAsync(this);
-            return true;
         }
 
         /// <summary>

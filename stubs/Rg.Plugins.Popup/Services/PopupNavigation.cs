@@ -61,7 +61,7 @@ namespace Rg.Plugins.Popup.Services
                 {
                     if (_stack.Contains(page))
                     {
-                        throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before pushing it again.");
+                        throw new InvalidOperationException("This popup is already open.");
                     }
 
                     _stack.Add(page);
@@ -79,7 +79,7 @@ namespace Rg.Plugins.Popup.Services
                 var page = Top();
                 if (page == null)
                 {
-                    throw new InvalidOperationException("There is no page in PopupStack.");
+                    throw new InvalidOperationException("No popup is open.");
                 }
 
                 return RemoveAsync(page, animate);
@@ -110,7 +110,7 @@ namespace Rg.Plugins.Popup.Services
                 {
                     if (!_stack.Contains(page) || _leaving.Contains(page))
                     {
-                        throw new InvalidOperationException("The page has not been pushed yet or has been removed already.");
+                        throw new InvalidOperationException("This popup is not open.");
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace Rg.Plugins.Popup.Services
         /// </summary>
         private async Task RemoveAsync(PopupPage page, bool animate)
         {
-            var args = new PopupNavigationEventArgs(page, animate);
+            var args = new PopupNavigationEventArgs(page);
 
             lock (_lock)
             {
