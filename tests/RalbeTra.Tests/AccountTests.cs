@@ -53,7 +53,7 @@ namespace RalbeTra.Tests
 
             screen = session.Run("tap Terms and conditions");
             Assert.StartsWith("== WebviewView", screen);
-            Assert.Contains("web: ", screen);
+            Assert.Contains("web: Terms and conditions / Terms and conditions / These terms govern your use of this app", screen);
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace RalbeTra.Tests
             var screen = session.Run("menu", "tap Events near me");
 
             Assert.StartsWith("== EventsView \"Events near me\"", screen);
-            Assert.Contains("item 1:", screen);
+            Assert.Contains("item 1:\n    Free entry\n    Jan\n    18\n    Winter Freshers' Fair", screen);
         }
 
         [Fact]

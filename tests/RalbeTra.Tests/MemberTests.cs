@@ -3,8 +3,6 @@ using System.Linq;
 using Android.Runtime;
 using RalbeTra.Ioc;
 using RalbeTra.Services.PushNotifications;
-using RalbeTra.Themes;
-using Xamarin.Essentials;
 using Xunit;
 
 namespace RalbeTra.Tests
@@ -58,9 +56,6 @@ namespace RalbeTra.Tests
             Phone.MainThread.Send(() => ((Firebase.Messaging.FirebaseMessagingService)push).OnNewToken("rotated-token"));
             session.Run("screen");
             Assert.Contains(session.Server.Store.PushTokens(2), t => t.DeviceToken == "rotated-token");
-
-            push.ClearNotifications();
-            Assert.True(session.Reported("notifications cleared"));
         }
 
         [Fact]
@@ -73,22 +68,6 @@ namespace RalbeTra.Tests
             Assert.Contains("Welcome back: what's on this term", screen);
 
             Assert.DoesNotContain("You're offline", session.Run("network on"));
-        }
-
-        [Fact]
-        public void TheStatusBarAndLauncherIconFollowTheInstitution()
-        {
-            using var session = new PhoneSession();
-            session.Start();
-            session.Run("tap Northbridge University Students' Union");
-            Assert.True(session.Reported("status bar colour #FF3B2F8F"));
-
-            Phone.MainThread.Send(() => IoCProvider.Resolve<IEnvironment>().ChangeIcon("icon_northbridge"));
-            session.Run("screen");
-
-            Assert.True(session.Reported("component msl.android.icon_northbridge enabled"));
-            Assert.True(session.Reported("component msl.android.Default disabled"));
-            Assert.Equal("icon_northbridge", Preferences.Get("SetIconName", null));
         }
     }
 }

@@ -18,17 +18,15 @@ namespace RalbeTra.Tests
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "ralbetra-test-" + Guid.NewGuid().ToString("N"));
 
-        public PhoneSession(bool withServer = true)
+        public PhoneSession()
         {
-            if (withServer)
-                Server = ApiServer.Start("http://127.0.0.1:0");
+            Server = ApiServer.Start("http://127.0.0.1:0");
             Phone = new Device(folder);
 
             ForgetProcessState();
 
-            var url = Server?.Url ?? "http://127.0.0.1:9";
-            Preferences.Set(nameof(Settings.ApiBaseUrl), url);
-            Preferences.Set(nameof(Settings.BaseUrl), url);
+            Preferences.Set(nameof(Settings.ApiBaseUrl), Server.Url);
+            Preferences.Set(nameof(Settings.BaseUrl), Server.Url);
         }
 
         public ApiServer Server { get; }
@@ -91,7 +89,7 @@ namespace RalbeTra.Tests
         public void Dispose()
         {
             Phone.Dispose();
-            Server?.DisposeAsync().AsTask().Wait();
+            Server.DisposeAsync().AsTask().Wait();
             try
             {
                 Directory.Delete(folder, true);

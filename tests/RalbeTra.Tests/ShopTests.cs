@@ -143,6 +143,24 @@ namespace RalbeTra.Tests
         }
 
         [Fact]
+        public void ACardPaymentMarkedPaidCompletesTheOrder()
+        {
+            using var session = AtCheckout(3);
+            var purchases = session.Server.Store.Purchases(2).Count;
+            var transaction = session.Server.Store.GetBasket(session.SessionId).TransactionId;
+            session.Phone.Reported += line =>
+            {
+                if (line == "analytics view: BasketPaymentView")
+                    session.Server.Store.MarkPaymentPaid(transaction.ToString());
+            };
+
+            var screen = session.Run("tap Credit / debit card", "tap Proceed to checkout");
+
+            Assert.Contains("Order complete", screen);
+            Assert.Equal(purchases + 1, session.Server.Store.Purchases(2).Count);
+        }
+
+        [Fact]
         public void AFreeBasketCompletesAndEmptiesTheBasket()
         {
             using var session = AtCheckout(5, member: 1);

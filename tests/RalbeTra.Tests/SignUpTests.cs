@@ -18,6 +18,8 @@ namespace RalbeTra.Tests
             screen = session.Run("item 1");
             Assert.StartsWith("== RequestInviteView \"Join Northbridge SU\"", screen);
             Assert.Equal("northbridge", Preferences.Get("ThemeName", null));
+            Assert.True(session.Reported("component msl.android.icon_northbridge enabled"));
+            Assert.Equal("icon_northbridge", Preferences.Get("SetIconName", null));
 
             Assert.StartsWith("== RequestInviteView \"Join Northbridge SU\"", session.Restart());
         }
@@ -81,7 +83,7 @@ namespace RalbeTra.Tests
 
             var screen = session.Run("type 2 1357", "type 3 1357", "tap Submit");
 
-            Assert.Contains("-- popup MessagePopupView", screen);
+            Assert.Contains("This invitation code has already been used.", screen);
             Assert.StartsWith("== InvitedView", screen);
         }
     }

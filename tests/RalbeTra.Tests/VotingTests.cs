@@ -115,7 +115,7 @@ namespace RalbeTra.Tests
             using var session = AtElections();
             session.Run("item 2", "tap Vote now", "tap Accept");
 
-            Assert.StartsWith("== ManifestoView", session.Run("tap Read the argument").Replace("ElectionManifestoView", "ManifestoView"));
+            Assert.StartsWith("== ElectionManifestoView \"Argument\"", session.Run("tap Read the argument"));
             var screen = session.Run("back", "tap Yes", "tap Cast vote");
             Assert.Contains("-- popup ReferendumConfirmView", screen);
 

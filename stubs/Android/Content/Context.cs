@@ -1,6 +1,7 @@
 // Stand-in for Android.Content: contexts, intents and component names, and the package manager
 // of Android.Content.PM that reports each component's enabled state.
 using System;
+using System.Linq;
 using Android.Runtime;
 
 namespace Android.Content
@@ -74,13 +75,21 @@ namespace Android.Content.PM
     [Flags]
     public enum ComponentEnableOption { DontKillApp = 1 }
 
-    /// <summary>The phone's package manager: reports each component (such as a launcher alias) enabled or disabled.</summary>
+    /// <summary>
+    /// The phone's package manager: reports each component (such as a launcher alias) enabled or
+    /// disabled; one the installed package's manifest does not declare is refused.
+    /// </summary>
     public class PackageManager
     {
         internal static PackageManager Instance { get; } = new PackageManager();
 
-        public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags) =>
+        public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags)
+        {
+            var manifest = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
+            if (!manifest.Descendants().Any(e => (string)e.Attribute(System.Xml.Linq.XName.Get("name", "http://schemas.android.com/apk/res/android")) == componentName.ClassName))
+                throw new ArgumentException($"The package declares no component {componentName.ClassName}.");
             Phone.Report($"component {componentName.ClassName} {newState.ToString().ToLowerInvariant()}");
+        }
     }
 }
 
