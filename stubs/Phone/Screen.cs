@@ -255,7 +255,12 @@ namespace PhoneStandIn
             if (count == 0)
             {
                 if (list.EmptyView is View empty)
+                {
+                    // As on the platform, the empty view is the list's child and takes its binding context.
+                    if (empty.Parent != list)
+                        list.AddLogicalChild(empty);
                     Walk(empty, depth);
+                }
                 else if (list.EmptyView != null)
                     Line(depth, list.EmptyView.ToString());
             }
@@ -352,16 +357,28 @@ namespace PhoneStandIn
             }
         }
 
+        /// <summary>The target that reads TEXT; "TEXT N", when nothing reads that, is the N-th of those that read TEXT.</summary>
         public string Tap(string text)
         {
-            var match = taps.FirstOrDefault(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(t.Text.Trim('(', ')'), text, StringComparison.OrdinalIgnoreCase));
-            if (match.Tap == null)
-                match = taps.FirstOrDefault(t => t.Text != null && t.Text.StartsWith(text, StringComparison.OrdinalIgnoreCase));
-            if (match.Tap == null)
+            var matches = Matches(text);
+            var space = text.LastIndexOf(' ');
+            var n = 1;
+            if (matches.Count == 0 && space > 0 && int.TryParse(text.Substring(space + 1), out n))
+                matches = Matches(text.Substring(0, space));
+            if (matches.Count == 0)
                 return $"nothing to tap reads \"{text}\"";
-            match.Tap();
+            if (n < 1 || n > matches.Count)
+                return $"only {matches.Count} to tap read \"{text.Substring(0, space)}\"";
+            matches[n - 1]();
             return null;
+        }
+
+        /// <summary>The targets whose text is TEXT (brackets aside), else those whose text starts with it.</summary>
+        List<Action> Matches(string text)
+        {
+            var exact = taps.Where(t => string.Equals(t.Text, text, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(t.Text.Trim('(', ')'), text, StringComparison.OrdinalIgnoreCase)).ToList();
+            return (exact.Count > 0 ? exact : taps.Where(t => t.Text.StartsWith(text, StringComparison.OrdinalIgnoreCase))).Select(t => t.Tap).ToList();
         }
 
         public string Type(int number, string text)
