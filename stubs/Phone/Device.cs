@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -26,6 +27,7 @@ namespace PhoneStandIn
 
         static Device()
         {
+            HttpClient.DefaultProxy = new NetworkSwitch();
             DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
             {
                 if (listener.Name == "HttpHandlerDiagnosticListener")
@@ -231,6 +233,20 @@ namespace PhoneStandIn
                 Application.Current = null;
             });
             Phone.Reported -= OnReported;
+        }
+
+        /// <summary>
+        /// The phone's network, the default proxy of the process's HttpClients: while on, requests
+        /// go straight out; while off, through a proxy that no name lookup finds, so they fail as
+        /// they do on a phone without a connection.
+        /// </summary>
+        sealed class NetworkSwitch : IWebProxy
+        {
+            public ICredentials Credentials { get; set; }
+
+            public Uri GetProxy(Uri destination) => new Uri("http://no-network.invalid");
+
+            public bool IsBypassed(Uri host) => Phone.NetworkOn;
         }
 
         sealed class Observer<T> : IObserver<T>
