@@ -132,51 +132,64 @@ namespace PhoneStandIn
         }
 
         /// <summary>
-        /// Waits until the main thread has been idle, with no request in flight, and two drawings
-        /// of the screen in a row are the same; the renderer's work (appearing pages, list paging,
-        /// web pages) is done on each drawing.
+        /// Waits until the app has been quiet for a short while and two drawings of the screen in a
+        /// row, each after such a while, are the same; the renderer's work (appearing pages, list
+        /// paging, web pages) is done on each drawing. A screen that has not settled in 30 s is an
+        /// error, with its last drawing.
         /// </summary>
         string Settle()
         {
-            var deadline = DateTime.UtcNow.AddSeconds(30);
+            var clock = Stopwatch.StartNew();
+            var quietSince = TimeSpan.Zero;
             string last = null;
-            while (DateTime.UtcNow < deadline)
+            while (clock.Elapsed < TimeSpan.FromSeconds(30))
             {
-                var quietSince = DateTime.UtcNow;
-                while (DateTime.UtcNow < deadline && DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(150))
+                Thread.Sleep(5);
+                if (Working())
+                    quietSince = clock.Elapsed;
+                else if (clock.Elapsed - quietSince >= Window)
                 {
-                    Thread.Sleep(20);
-                    if (Phone.MainThread.IdleMilliseconds < 150 || Volatile.Read(ref requestsInFlight) > 0 || BackgroundWorkers() > 0)
-                        quietSince = DateTime.UtcNow;
+                    string drawn = null;
+                    Phone.MainThread.Send(() =>
+                    {
+                        UpdateAppearing();
+                        drawn = screen.Draw();
+                    });
+                    if (drawn == last)
+                        return drawn;
+                    last = drawn;
+                    quietSince = clock.Elapsed;
                 }
-                string drawn = null;
-                Phone.MainThread.Send(() =>
-                {
-                    UpdateAppearing();
-                    drawn = screen.Draw();
-                });
-                if (drawn == last)
-                    return drawn;
-                last = drawn;
-                Thread.Sleep(150);
             }
-            return last;
+            throw new TimeoutException("the app did not settle in 30 s; the screen last drawn:\n" + (last ?? "(none)"));
         }
+
+        static readonly TimeSpan Window = TimeSpan.FromMilliseconds(20);
+
+        static long stayingTimers = long.MaxValue, stayingWorkers = long.MaxValue;
 
         /// <summary>
-        /// Thread-pool threads at work, other than the one waiting here and those that never
-        /// finish (the fewest ever seen busy stand for a host's own long-running threads).
+        /// Whether the app is at work: the main thread busy lately or with work queued, a request in
+        /// flight, thread-pool work queued or running, a timer running (an animation, a delay).
+        /// Timers and workers still there after a second of an idle main thread with no request in
+        /// flight stay (servers' heartbeats, pools' cleaners, the host's threads) and do not count,
+        /// until fewer are seen. Read in the order work passes on, so that work passed on between
+        /// two readings is seen by the later one.
         /// </summary>
-        static int BackgroundWorkers()
+        static bool Working()
         {
+            var timers = Timer.ActiveCount;
+            var requests = Volatile.Read(ref requestsInFlight);
+            var queued = ThreadPool.PendingWorkItemCount;
             ThreadPool.GetMaxThreads(out var max, out _);
             ThreadPool.GetAvailableThreads(out var available, out _);
-            var busy = max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-            fewestBusy = Math.Min(fewestBusy, busy);
-            return busy - fewestBusy;
+            long workers = max - available;
+            var idle = Phone.MainThread.IdleMilliseconds;
+            var stayed = idle > 1000 && requests == 0;
+            stayingTimers = stayed ? timers : Math.Min(stayingTimers, timers);
+            stayingWorkers = stayed ? workers : Math.Min(stayingWorkers, workers);
+            return timers > stayingTimers || requests > 0 || queued > 0 || workers > stayingWorkers || idle < Window.TotalMilliseconds;
         }
-
-        static int fewestBusy = int.MaxValue;
 
         /// <summary>As Android's renderers do, the page on show gets Appearing and the one it replaced Disappearing.</summary>
         void UpdateAppearing()

@@ -20,7 +20,7 @@ namespace PhoneStandIn
 
             var device = new Device(data ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ralbetra-phone"));
             device.Reported += line => Console.WriteLine("device: " + line);
-            Console.WriteLine(device.Start(link));
+            Console.WriteLine(Screen(() => device.Start(link)));
 
             string command;
             while ((command = Console.ReadLine()) != null)
@@ -30,9 +30,22 @@ namespace PhoneStandIn
                     continue;
                 if (command == "quit")
                     break;
-                Console.WriteLine(device.Run(command));
+                Console.WriteLine(Screen(() => device.Run(command)));
             }
             return 0;
+        }
+
+        /// <summary>The screen after a command; an app that does not settle is told, and the phone goes on.</summary>
+        static string Screen(Func<string> command)
+        {
+            try
+            {
+                return command();
+            }
+            catch (TimeoutException ex)
+            {
+                return ex.Message;
+            }
         }
     }
 }
