@@ -30,6 +30,8 @@ namespace RalbeTra.Tests
             screen = session.Run("tap Search", "type 1 s");
             Assert.Contains("item 8:", screen);
 
+            Assert.Contains("There is nothing here yet.", session.Run("type 1 zzzz"));
+
             screen = session.Run("type 1 film");
             Assert.Contains("item 2:", screen);
             Assert.DoesNotContain("item 3:", screen);

@@ -66,6 +66,7 @@ namespace RalbeTra.Tests
             var screen = session.Run("network off");
             Assert.Contains("You're offline. Please check your connection.", screen);
             Assert.Contains("Welcome back: what's on this term", screen);
+            Assert.Contains("No connection. Please check your network and try again.", session.Run("menu", "tap News"));
 
             Assert.DoesNotContain("You're offline", session.Run("network on"));
         }

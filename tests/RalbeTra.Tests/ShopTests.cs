@@ -64,8 +64,8 @@ namespace RalbeTra.Tests
             screen = session.Run("tap Add to basket");
             Assert.Contains("£8.00", screen);
 
-            screen = session.Run("tap PlusCircleOutline");
-            Assert.Contains("£11.00", screen);
+            screen = session.Run("tap PlusCircleOutline 2");
+            Assert.Contains("£13.00", screen);
 
             screen = session.Run("tap TrashCanOutline", "tap TrashCanOutline");
             Assert.Contains("Your basket is empty.", screen);
