@@ -83,10 +83,14 @@ namespace Android.Content.PM
     {
         internal static PackageManager Instance { get; } = new PackageManager();
 
+        /// <summary>The android:name of every element of the installed package's manifest, read once.</summary>
+        static readonly Lazy<string[]> declared = new Lazy<string[]>(() =>
+            System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml")).Descendants()
+                .Select(e => (string)e.Attribute(System.Xml.Linq.XName.Get("name", "http://schemas.android.com/apk/res/android"))).ToArray());
+
         public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags)
         {
-            var manifest = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
-            if (!manifest.Descendants().Any(e => (string)e.Attribute(System.Xml.Linq.XName.Get("name", "http://schemas.android.com/apk/res/android")) == componentName.ClassName))
+            if (!declared.Value.Contains(componentName.ClassName))
                 throw new ArgumentException($"The package declares no component {componentName.ClassName}.");
             Phone.Report($"component {componentName.ClassName} {newState.ToString().ToLowerInvariant()}");
         }

@@ -68,14 +68,14 @@ namespace RalbeTra.Services.Basket
             }
             else
             {
-                // A failed response may still carry a basket in its body; IsSuccess=false tells
-                // the caller it is not confirmed.
                 // A send that failed (no connection) has no body to read.
                 if (apiContent.Error is ApiRequestException)
                 {
                     throw apiContent.Error;
                 }
 
+                // A failed response may still carry a basket in its body; IsSuccess=false tells
+                // the caller it is not confirmed.
                 var content = await ((ApiException)apiContent.Error).GetContentAsAsync<Models.Basket>().ConfigureAwait(false);
                 
                 basketResponse.IsSuccess = false;
