@@ -41,9 +41,9 @@ namespace RalbeTra
             // Services must be registered before navigation starts, since navigation resolves them
             // from the container.
             RegisterServices();
-            // Errors from the start navigation are swallowed, so a failure here leaves the app
+            // Errors from the start navigation are reported, and a failure here leaves the app
             // without a first screen rather than crashing.
-            InitNaviagtion(uri).SafeFireAndForget(ex => { });
+            InitNaviagtion(uri).SafeFireAndForget(ex => IoCProvider.Resolve<IAnalyticsService>().TrackException(ex));
         }
 
         public void AppLinkRequestReceived(Uri uri)
@@ -51,9 +51,9 @@ namespace RalbeTra
             if (uri is null)
                 return;
 
-            // The link is decoded in full before routing, so escaped characters reach the
-            // navigation service as plain text.
-            var source = System.Net.WebUtility.UrlDecode(uri.ToString());
+            // The link goes to routing as it was given; the navigation service unescapes each
+            // query value once.
+            var source = uri.OriginalString;
             IoCProvider.Resolve<INavigationService>().NavigateToUrl(source).SafeFireAndForget();
         }
 

@@ -200,7 +200,7 @@ namespace Api
         public string Description { get; set; }
         public string Category { get; set; }
         public DateTime StartDate { get; set; }
-        public DateTime EndDate { get; set; }
+        public DateTime? EndDate { get; set; }
         public DateTime PublishDate { get; set; }
         public string ImageUrl { get; set; }
         public List<string> Tags { get; set; } = new List<string>();

@@ -18,6 +18,17 @@ namespace RalbeTra.Tests
         }
 
         [Fact]
+        public void LoggingOutOfflineStillDropsTheSessionAndTheMenuGoesOn()
+        {
+            using var session = PhoneSession.StartedSignedInAs(2);
+
+            session.Run("network off", "menu", "tap Log out");
+            Assert.Empty(RalbeTra.Common.Settings.SessionId);
+
+            Assert.StartsWith("== LoginView", session.Run("network on", "menu", "tap Log out"));
+        }
+
+        [Fact]
         public void LoggingInTakesTheRightPinOnly()
         {
             using var session = PhoneSession.StartedSignedInAs(2);

@@ -67,6 +67,10 @@ namespace RalbeTra.Tests
             screen = session.Run("tap Add to calendar", "tap Work");
             Assert.Contains("The event has been added to your calendar.", screen);
             Assert.True(session.Reported("calendar entry added: Film Night: Casablanca 2027-01-22 19:00-21:30 in Work"));
+
+            session.Server.Store.FindEvent(203).EndDate = null;
+            session.Run("tap OK", "link ralbetra-content://?type=event&id=203", "tap Add to calendar", "tap Work");
+            Assert.True(session.Reported("calendar entry added: Bouldering taster session 2027-01-25 18:00-19:00 in Work"));
         }
 
         [Fact]

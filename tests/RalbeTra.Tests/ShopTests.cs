@@ -82,8 +82,25 @@ namespace RalbeTra.Tests
             var screen = session.Run("pick 1 Other", "tap Proceed to checkout");
             Assert.Contains("Please fill in all the required fields.", screen);
 
-            screen = session.Run("tap OK", "type 1 SAM", "type 2 Teal", "tap Proceed to checkout");
+            screen = session.Run("tap OK", "type 1 SAM", "type 2 Teal", "network off", "tap Proceed to checkout");
+            Assert.Contains("Something went wrong with your order. Please try again.", screen);
+
+            screen = session.Run("tap OK", "network on", "type 2 Navy", "tap Proceed to checkout");
             Assert.StartsWith("== BasketCheckoutView", screen);
+            var store = session.Server.Store;
+            Assert.Equal("Navy", store.GetCustomisations(store.GetSession(session.SessionId)).Customisations.Single(c => c.Label == "Thread colour").Value);
+        }
+
+        [Fact]
+        public void CheckoutWithoutAConnectionSaysSo()
+        {
+            using var session = PhoneSession.StartedSignedInAs(2);
+            session.Run("link ralbetra-content://?type=product&id=3", "tap Add to basket", "tap Shopping");
+
+            var screen = session.Run("network off", "tap Checkout");
+
+            Assert.StartsWith("== BasketView", screen);
+            Assert.Contains("Something went wrong with your order. Please try again.", screen);
         }
 
         [Fact]
@@ -118,6 +135,18 @@ namespace RalbeTra.Tests
         }
 
         [Fact]
+        public void TheDeliveryAddressCountsAfterAnotherPageCoveredItsForm()
+        {
+            using var session = AtCheckout(7);
+            session.Run("tap Delivery", "tap Add Delivery Address", "link ralbetra-content://?type=event&id=203", "back");
+
+            var screen = session.Run("type 2 1 High Street", "type 3 Demo Town", "type 5 DT1 1AA", "tap Proceed to checkout");
+
+            Assert.StartsWith("== BasketCheckoutView", screen);
+            Assert.Contains("Total\n  £15.50", screen);
+        }
+
+        [Fact]
         public void TheBillingFormAsksForAStateOnlyInTheUnitedStates()
         {
             using var session = AtCheckout(3);
@@ -135,7 +164,7 @@ namespace RalbeTra.Tests
         {
             using var session = AtCheckout(3);
 
-            var screen = session.Run("tap Credit / debit card", "tap Proceed to checkout");
+            var screen = session.Run("tap Credit / debit card", "tap Pay by card");
 
             Assert.StartsWith("== BasketPaymentView", screen);
             Assert.Contains("Payment failed", screen);
@@ -154,7 +183,7 @@ namespace RalbeTra.Tests
                     session.Server.Store.MarkPaymentPaid(transaction.ToString());
             };
 
-            var screen = session.Run("tap Credit / debit card", "tap Proceed to checkout");
+            var screen = session.Run("tap Credit / debit card", "tap Pay by card");
 
             Assert.Contains("Order complete", screen);
             Assert.Equal(purchases + 1, session.Server.Store.Purchases(2).Count);

@@ -25,6 +25,19 @@ namespace RalbeTra.Tests
         }
 
         [Fact]
+        public void SearchingBeforeTheInstitutionsLoadFindsNothing()
+        {
+            using var session = new PhoneSession();
+            session.Run("network off");
+            session.Start();
+
+            var screen = session.Run("type 1 north");
+
+            Assert.StartsWith("== InstitutionSelectView", screen);
+            Assert.DoesNotContain("Northbridge", screen);
+        }
+
+        [Fact]
         public void RequestingAnInviteSendsTheLinkOrShowsTheRefusal()
         {
             using var session = new PhoneSession();

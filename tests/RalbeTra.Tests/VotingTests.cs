@@ -86,6 +86,7 @@ namespace RalbeTra.Tests
             Assert.True(session.Server.Store.GetVote(2, 601, 612).Abstained);
             Assert.StartsWith("== ElectionPostView", screen);
             Assert.Contains("You have voted", screen);
+            Assert.DoesNotContain("[Vote now]", screen);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace RalbeTra.Controls
             BindableProperty.Create(
                 nameof(IsItemsAdded), 
                 typeof(bool), 
-                typeof(LoadingIndicator),
+                typeof(BasketButton),
                 defaultBindingMode: BindingMode.OneWay,
                 propertyChanged: HandleIsItemsAddedPropertyChanged);
 

@@ -117,7 +117,7 @@ namespace RalbeTra.Controls
             var rowDefinitions = new RowDefinitionCollection();
             if (ItemsSource != null)
             {
-                for (int i = 0; i < ItemsSource.Count(); i++)
+                for (int i = 0; i < (ItemsSource.Count() + Columns - 1) / Columns; i++)
                 {
                     rowDefinitions.Add(new RowDefinition
                     {

@@ -23,10 +23,9 @@ namespace RalbeTra.Validation
                 .NotEmpty()
                  .WithMessage(AppResources.Checkout_AddressLine2_NotEmpty);
 
-            // Country is checked here but reports the city message.
             RuleFor(model => model.Country)
                 .NotEmpty()
-                 .WithMessage(AppResources.Checkout_City_NotEmpty);
+                 .WithMessage(AppResources.Checkout_Country_NotEmpty);
 
             RuleFor(model => model.Postcode)
                 .NotEmpty()

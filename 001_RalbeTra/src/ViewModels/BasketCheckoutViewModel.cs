@@ -515,10 +515,9 @@ namespace RalbeTra.ViewModels
                     result = false; // Make sure at least one payment method has been selected.
                 }
                 
-                // Besides deciding enablement, this also resets the button label each time it is
-                // evaluated, so a label set by ExecutePaymentSelectedCommand is replaced by the
-                // generic text on the next re-evaluation.
-                CheckoutCommandLabel = AppResources.Proceed_To_Checkout;
+                // Besides deciding enablement, this also sets the button label each time it is
+                // evaluated: the chosen method's own pay-now text, or the generic text.
+                CheckoutCommandLabel = PaymentMethods?.FirstOrDefault(p => p.Selected)?.PayNowText ?? AppResources.Proceed_To_Checkout;
             }
             else
             {
@@ -580,8 +579,7 @@ namespace RalbeTra.ViewModels
                 method.Selected = method == paymentMethod;
             }
 
-            // The button label follows the chosen method's own pay-now text until
-            // CanExecuteCheckoutCommand next resets it.
+            // The button label follows the chosen method's own pay-now text.
             CheckoutCommandLabel = paymentMethod.PayNowText;
 
             RaiseCanExecuteCheckout();

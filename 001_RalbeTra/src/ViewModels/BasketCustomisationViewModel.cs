@@ -52,7 +52,7 @@ namespace RalbeTra.ViewModels
 
             try
             {
-                BasketCustomisations result = await basketService.LoadBasketCustomisations().ConfigureAwait(false);
+                BasketCustomisations result = await basketService.LoadBasketCustomisations();
                 transactionId = result.TransactionId;
 
                 // One section per distinct product line: items sharing ProductId, ItemNumber and
@@ -72,10 +72,17 @@ namespace RalbeTra.ViewModels
             catch (Exception ex)
             {
                 analyticsService.TrackException(ex);
+
+                await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(
+                new Message
+                {
+                    Text = AppResources.Checkout_ErrorUnknown,
+                    IsSuccess = false
+                });
             }
 
             // Reached after a failure too, so the busy indicator is always cleared; Customisations
-            // stays null if loading failed.
+            // stays null if loading failed, and continuing then submits no answers.
             IsBusy = false;
         }
 
@@ -84,18 +91,20 @@ namespace RalbeTra.ViewModels
             IsBusy = true;
 
             var valid = true;
+            var others = new List<Customisation>();
 
             // Flattens the sections back into one list; the same Customisation objects are
             // validated, edited and submitted, so error flags and value changes show up in the UI.
-            List<Customisation> customisations = Customisations.SelectMany(p => p.Customisations).ToList();
+            List<Customisation> customisations = Customisations?.SelectMany(p => p.Customisations).ToList() ?? new List<Customisation>();
 
             foreach (Customisation c in customisations)
             {
                 // A required field fails when empty, or when "Other" is chosen with no free text;
-                // a required field that passes keeps any HasError it had earlier, while optional
-                // fields are always cleared.
+                // a field that passes is cleared of any earlier error.
                 if (c.IsRequired)
                 {
+                    c.HasError = false;
+
                     if (string.IsNullOrEmpty(c.Value))
                     {
                         valid = false;
@@ -124,15 +133,16 @@ namespace RalbeTra.ViewModels
                 {
                     // Replaces the "Other" marker with the typed text before submitting, so the
                     // server gets the free text and not the option label. This changes the bound
-                    // objects in place.
-                    customisations.Where(p => string.Equals(p.Value, AppResources.Other))
-                                  .ForEach(c => c.Value = c.ValueForOther);
+                    // objects in place, so the marker is put back once the answers are sent.
+                    others = customisations.Where(p => string.Equals(p.Value, AppResources.Other)).ToList();
+                    others.ForEach(c => c.Value = c.ValueForOther);
 
                     BasketCustomisationResult result = await basketService.SubmitCustomisations(new BasketCustomisations
                     {
                         TransactionId = transactionId,
                         Customisations = customisations
                     });
+                    others.ForEach(c => c.Value = AppResources.Other);
 
                     // A null result is treated as failure and shows a popup with a null message.
                     if ((ApiStatus?)result?.Status == ApiStatus.Success)
@@ -151,6 +161,7 @@ namespace RalbeTra.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    others.ForEach(c => c.Value = AppResources.Other);
                     analyticsService.TrackException(ex);
 
                     await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(

@@ -148,7 +148,7 @@ namespace RalbeTra.ViewModels
             IsBusy = true;
 
             //Cache the value we receive as this is the only way we can send it back to the API
-            transactionId = deliveryInformation.TransactionId;
+            transactionId = deliveryInformation?.TransactionId ?? 0;
             Name = deliveryInformation?.Addressee;
             AddressLine1 = deliveryInformation?.Address?.Line1;
             AddressLine2 = deliveryInformation?.Address?.Line2;

@@ -35,7 +35,7 @@ namespace RalbeTra.ViewModels
             {
                 // force: true re-reads the basket so the status reflects what the previous step
                 // just submitted.
-                BasketResponse basketEntity = await basketService.LoadBasket(forceRefresh: true).ConfigureAwait(false);
+                BasketResponse basketEntity = await basketService.LoadBasket(forceRefresh: true);
 
                 // A null basket leads to no navigation at all; the user stays on the current page.
                 if (basketEntity.Basket != null)
@@ -87,8 +87,17 @@ namespace RalbeTra.ViewModels
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await NavigationService
+                        .NavigateToAsync<MessagePopupViewModel, Message>(
+                        new Message
+                        {
+                            Text = AppResources.Checkout_ErrorUnknown,
+                            IsSuccess = false
+                        });
+
+                IoCProvider.Resolve<IAnalyticsService>().TrackException(ex);
             }
 
             IsBusy = false;

@@ -159,10 +159,10 @@ namespace RalbeTra.ViewModels
 
                 ApiSettings settings = await applciationService.Settings().ConfigureAwait(false);
 
-                // Agreements must be non-null here or Add throws. The extra entry with
+                // A basket with no agreements may come without a list. The extra entry with
                 // SubmissionId 1 is appended to what the server returned, so it is also sent back
                 // on submit.
-                agreements = result.Agreements;
+                agreements = result.Agreements ?? new List<Agreement>();
                 agreements.Add(new Agreement { SubmissionId = 1 });
 
                 var nokFields = GetFields(settings.FormFieldGroupItems, ApiSettings.FormFieldGroups.EmergencyContactInfo);

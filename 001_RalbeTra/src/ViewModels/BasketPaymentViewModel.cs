@@ -141,6 +141,14 @@ namespace RalbeTra.ViewModels
             }
             catch (Exception ex)
             {
+                // A completion that could not be checked is shown as not completed.
+                if (!paymentWasSuccessful)
+                {
+                    CheckoutTitle = AppResources.Checkout_Failed_Title;
+                    CheckoutMessage = AppResources.Checkout_Failed;
+                    Icon = "Failure.svg";
+                }
+
                 analyticsService.TrackException(ex);
             }
 

@@ -28,6 +28,8 @@ namespace RalbeTra.ViewModels
 
 		private List<Product> products;
 
+		private int requiringProductId;
+
 		public AsyncCommand<int> AddToBasketCommand { get; }
 
 		public AsyncCommand CancelCommand { get; }
@@ -84,6 +86,7 @@ namespace RalbeTra.ViewModels
 		{
 			BusyMessage = AppResources.Waiting_General;
 			IsBusy = true;
+			requiringProductId = productId;
 			try
 			{
 				// Any failure is only tracked, so the popup stays open with whatever lists were
@@ -133,7 +136,7 @@ namespace RalbeTra.ViewModels
 					}
 					else if (basketItem.Status == BasketStatusCode.RequirementsNotMet)
 					{
-						ProductRequirementsResponse productRequirementsResponse = await basketService.LoadProductRequirements(productId).ConfigureAwait(continueOnCapturedContext: false);
+						ProductRequirementsResponse productRequirementsResponse = await basketService.LoadProductRequirements(requiringProductId).ConfigureAwait(continueOnCapturedContext: false);
 						// The qualifying product itself has unmet requirements, so the list is
 						// reloaded for the original product id.
 						Products = productRequirementsResponse.QualifyingProducts;

@@ -123,12 +123,12 @@ namespace RalbeTra.ViewModels
 		}
 
 		/// <summary>
-		/// The command is enabled only when all three PIN fields are filled; equality and format
-		/// are left to validation on execute.
+		/// The command is enabled only when all three PIN fields are filled and no change is
+		/// running; equality and format are left to validation on execute.
 		/// </summary>
 		internal bool CanExecuteChangePinCommand(object param)
 		{
-			bool flag = !string.IsNullOrEmpty(CurrentPin);
+			bool flag = !IsBusy && !string.IsNullOrEmpty(CurrentPin);
 			if (string.IsNullOrEmpty(NewPin))
 			{
 				flag = false;
@@ -162,7 +162,7 @@ namespace RalbeTra.ViewModels
 			{
 				try
 				{
-					if (await memberService.ChangePin(CurrentPin, NewPin).ConfigureAwait(continueOnCapturedContext: false))
+					if (await memberService.ChangePin(CurrentPin, NewPin))
 					{
 						// Fields are cleared only after a successful change; on failure they stay
 						// so the user can correct them.

@@ -275,9 +275,7 @@ namespace RalbeTra.ViewModels
             IsBusy = true;
             try
             {
-                // ConfigureAwait(false) means the property setters below may run off the UI
-                // thread.
-                var ballot = await electionService.GetElectionBallot(currentElectionId, postId.GetValueOrDefault(), IsBallot).ConfigureAwait(false);
+                var ballot = await electionService.GetElectionBallot(currentElectionId, postId.GetValueOrDefault(), IsBallot);
                 if(ballot == null)
                 {
                     // A null ballot returns here before any field is touched, so ballotId and the
@@ -329,8 +327,7 @@ namespace RalbeTra.ViewModels
             // confirmation, and the card below is then sent with no preferences.
             if (selectedCandidates.Any())
             {
-                submitVote = await NavigationService.NavigateToAsync<ElectionConfirmVoteViewModel, List<ElectionCandidate>, bool>(selectedCandidates, true)
-                       .ConfigureAwait(false);
+                submitVote = await NavigationService.NavigateToAsync<ElectionConfirmVoteViewModel, List<ElectionCandidate>, bool>(selectedCandidates, true);
             }
             else
             {
@@ -340,7 +337,7 @@ namespace RalbeTra.ViewModels
                     NoCommandLabel = AppResources.Cancel,
                     YesCommandLabel = AppResources.Abstain
                 };
-                submitVote = await NavigationService.NavigateToAsync<AreYouSureViewModel, AreYouSure, bool>(areYouSure, true).ConfigureAwait(false);
+                submitVote = await NavigationService.NavigateToAsync<AreYouSureViewModel, AreYouSure, bool>(areYouSure, true);
             }
             if (submitVote)
             {
@@ -359,13 +356,13 @@ namespace RalbeTra.ViewModels
                             Preference = ++postion
                         }).ToArray(),
                     };
-                    var responseMessage = await electionService.VoteForElectionPost(currentElectionId, ballotId, ballot).ConfigureAwait(false);
+                    var responseMessage = await electionService.VoteForElectionPost(currentElectionId, ballotId, ballot);
 
                     // When the server gives a next post, the same view model loads that ballot
                     // instead of navigating.
                     if(responseMessage.NextId.HasValue)
                     {
-                        await LoadBallot(responseMessage.NextId).ConfigureAwait(false);
+                        await LoadBallot(responseMessage.NextId);
                     }
                     else
                     {

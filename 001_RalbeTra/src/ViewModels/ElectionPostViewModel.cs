@@ -172,6 +172,7 @@ namespace RalbeTra.ViewModels
                                 if (electionEligiblePosts.All(p => p.VoterStatus.Status == VoterStatusType.AlreadyVoted))
                                 {
                                     VotingCompleteMessage = election.VotingCompletionMessage;
+                                    VoteCommandLabel = string.Empty;
                                 }
                                 else
                                 {
@@ -204,7 +205,7 @@ namespace RalbeTra.ViewModels
 
                     // Check if a profile needs to be reviewed by the user
                     // or has already been saved
-                    await CheckIfNeedsToReviewProfile(election).ConfigureAwait(false);
+                    await CheckIfNeedsToReviewProfile(election);
 
                     ElectionItem = election;
 
@@ -233,7 +234,7 @@ namespace RalbeTra.ViewModels
         {
             try
             {
-                var profile = await electionService.GetElectionProfile(election.Id).ConfigureAwait(false);
+                var profile = await electionService.GetElectionProfile(election.Id);
 
                 // With no profile there is nothing to review, so the review step before the ballot
                 // is skipped.

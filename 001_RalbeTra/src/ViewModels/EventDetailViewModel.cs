@@ -87,10 +87,10 @@ namespace RalbeTra.ViewModels
             try
             {
                 var name = Content.Title;
-                // Missing dates fall back to now, and to one hour from now for the end, so the
-                // calendar entry always has a start before its end.
+                // A missing start falls back to now, and a missing end to one hour after the start,
+                // so the calendar entry always has a start before its end.
                 var start = Content.StartDate ?? DateTime.Now;
-                var end = Content.EndDate ?? DateTime.Now.AddHours(1);
+                var end = Content.EndDate ?? start.AddHours(1);
                 var location = Content.Location?.Description;
                 await calendarService.AddEventToCalendar(name, start, end, location).ConfigureAwait(false);
             }
@@ -182,6 +182,9 @@ namespace RalbeTra.ViewModels
 
         internal async Task ExecuteShareCommand()
         {
+            if (Content == null)
+                return;
+
             await shareService.ShareLink(Content.Title, AppResources.Share_Text, Content.Url);
         }
     }

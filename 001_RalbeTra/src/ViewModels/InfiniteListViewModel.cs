@@ -119,6 +119,7 @@ namespace RalbeTra.ViewModels
             }
 
             IsBusy = true;
+            var query = searchText;
 
             try
             {
@@ -159,12 +160,19 @@ namespace RalbeTra.ViewModels
             }
             catch (Exception ex)
             {
+                NoContentLabel = AppResources.DefaultError;
                 analyticsService?.TrackException(ex);
             }
             finally
             {
                 IsBusy = false;
                 IsRefreshing = false;
+            }
+
+            // A search entered while this page was loading starts over from its first page.
+            if (query != searchText)
+            {
+                await SearchItems(searchText);
             }
         }
 
@@ -179,12 +187,8 @@ namespace RalbeTra.ViewModels
 
         async Task RefreshItems()
         {
-            // With search text active, refresh does not return to page 1 and continues from the
-            // current page.
-            if (string.IsNullOrEmpty(searchText))
-            {
-                nextPage = 1;
-            }
+            // A refresh reloads from page 1, with or without search text.
+            nextPage = 1;
 
             ItemTreshold = 1;
             // Once set, forceRefresh is never cleared, so every later load, including paging, also
@@ -197,10 +201,16 @@ namespace RalbeTra.ViewModels
 
         async Task SearchItems(string query)
         {
-            // A new query always starts from page 1 so its results replace the old list.
+            // A new query always starts from page 1 so its results replace the old list. While a
+            // page is loading, that load takes the query up when it ends.
+            searchText = query;
+            if (IsBusy)
+            {
+                return;
+            }
+
             nextPage = 1;
             ItemTreshold = 1;
-            searchText = query;
 
             await Load();
         }

@@ -235,6 +235,7 @@ namespace RalbeTra.ViewModels
             catch (Exception ex)
             {
                 analyticsService.TrackException(ex);
+                await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = AppResources.DefaultError, IsSuccess = false });
             }
 
             IsBusy = false;
@@ -246,8 +247,8 @@ namespace RalbeTra.ViewModels
             if (!string.IsNullOrWhiteSpace(query))
             {
                 // Case-insensitive substring match on the name; for example "king" matches "Kings
-                // College". SearchableList is null until a load succeeds.
-                var includes = SearchableList.Where(s => s.Name.ToLower().Contains(query.ToLower())).ToList();
+                // College". SearchableList is null until a load succeeds; until then nothing matches.
+                var includes = SearchableList?.Where(s => s.Name.ToLower().Contains(query.ToLower())).ToList();
                 Items = includes;
             }
             else

@@ -195,7 +195,7 @@ namespace RalbeTra.ViewModels
             {
                 // Only the PIN is sent. The raw value goes to the server untrimmed, unlike the
                 // registration form.
-                LoginStatus loginModel = await memberService.Login(new Member { Pin = Pin }).ConfigureAwait(false);
+                LoginStatus loginModel = await memberService.Login(new Member { Pin = Pin });
 
                 if (loginModel.Success)
                 {

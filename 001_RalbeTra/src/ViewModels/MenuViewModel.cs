@@ -182,6 +182,7 @@ namespace RalbeTra.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 analyticsService.TrackException(ex);
             }
         }

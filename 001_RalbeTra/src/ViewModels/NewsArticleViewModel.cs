@@ -82,10 +82,13 @@ namespace RalbeTra.ViewModels
         }
 
         /// <summary>
-        /// Needs Content to be loaded; before that, Content is null.
+        /// Shares nothing until Content has loaded.
         /// </summary>
         internal async Task ExecuteShareCommand()
         {
+            if (Content == null)
+                return;
+
             await shareTask.ShareLink(Content.Title, AppResources.Share_Text, Content.Url);
         }
     }

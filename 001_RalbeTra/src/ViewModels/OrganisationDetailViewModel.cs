@@ -289,7 +289,10 @@ namespace RalbeTra.ViewModels
         internal async Task ExecuteShareCommand()
         {
              // Shares the organisation's web address, which may be empty since this command has no
-             // visibility check.
+             // visibility check; nothing is shared until the organisation has loaded.
+             if (Content == null)
+                 return;
+
              await shareTask.ShareLink(Content.Name, AppResources.Share_Text, Content.WebAddress);
         }
 

@@ -230,7 +230,7 @@ namespace RalbeTra.ViewModels
                     if (hasItems)
                     {
                         string statusMessage = resp.Basket?.StatusMessage;
-                        await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = statusMessage, IsSuccess = true });
+                        await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = statusMessage, IsSuccess = false });
                     }
 
                     // The basket is read again after synchronising so the badge count reflects

@@ -207,8 +207,8 @@ namespace RalbeTra.ViewModels
             }
             catch (Exception ex)
             {
-                // After an exception didRedirect still holds its initial true, so the scan text is
-                // not shown.
+                // After an exception the scan text is shown.
+                didRedirect = false;
                 this.analyticsService.TrackException(ex);
             }
 

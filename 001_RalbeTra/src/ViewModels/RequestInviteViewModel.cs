@@ -78,8 +78,8 @@ namespace RalbeTra.ViewModels
             else
             {
                 // Fire-and-forget: the constructor does not wait for the fetch, and the labels are
-                // raised through SetProperty when it completes.
-                LoadValuesFromSettings().SafeFireAndForget();
+                // raised through SetProperty when it completes; a failed fetch is reported.
+                LoadValuesFromSettings().SafeFireAndForget(ex => analyticsService.TrackException(ex));
             }
         }
 
@@ -169,12 +169,13 @@ namespace RalbeTra.ViewModels
         public AsyncCommand PrivacyCommand { get; }
 
         /// <summary>
-        /// Enabled only when SuppliedInfo is non-empty. It also records the result so the raise in
-        /// CommandRaiseCanExecuteChanged fires only on a change, not on every query.
+        /// Enabled only when SuppliedInfo is non-empty and no request is running. It also records
+        /// the result so the raise in CommandRaiseCanExecuteChanged fires only on a change, not on
+        /// every query.
         /// </summary>
         internal bool CanExecuteRegisterCommand(object param)
         {
-            var flag = !string.IsNullOrEmpty(SuppliedInfo);
+            var flag = !IsBusy && !string.IsNullOrEmpty(SuppliedInfo);
             CommandRaiseCanExecuteChanged(flag);
             return flag;
         }
@@ -198,9 +199,7 @@ namespace RalbeTra.ViewModels
                     SuppliedInfo = SuppliedInfo,
                 };
 
-                // ConfigureAwait(false) means later code may run off the UI thread. UI work that
-                // needs the main thread is marshalled explicitly below.
-                RequestInviteResponse response = await memberService.RequestInvite(request).ConfigureAwait(false);
+                RequestInviteResponse response = await memberService.RequestInvite(request);
 
                 if (response.Success)
                 {
@@ -212,7 +211,7 @@ namespace RalbeTra.ViewModels
                         {
                             WebAuthenticatorResult authResult = await WebAuthenticator.AuthenticateAsync(
                                 new Uri(response.SsoUrl),
-                                new Uri(@"mslmobile://")).ConfigureAwait(false);
+                                new Uri(@"mslmobile://"));
 
                             string code = string.Empty;
                             // With a null result, code stays empty and the error branch runs.

@@ -126,7 +126,7 @@ namespace RalbeTra.ViewModels
                     // A null response or item list leaves outcome null, which counts as false. The
                     // popup shows only when at least one item's status is not Ok.
                     if (outcome.GetValueOrDefault())
-                        await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = response.Basket?.StatusMessage, IsSuccess = true });
+                        await NavigationService.NavigateToAsync<MessagePopupViewModel, Message>(new Message { Text = response.Basket?.StatusMessage, IsSuccess = false });
                     // Reloaded after the sync so the counts show the basket as it stands after
                     // synchronisation.
                     basketEntity = await basketService.LoadBasket(true).ConfigureAwait(false);

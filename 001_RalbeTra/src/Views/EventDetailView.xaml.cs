@@ -28,7 +28,7 @@ namespace RalbeTra.Views
             }
             else if (e.ScrollY < -2)
             {
-                basketButton.IsVisible = basketButtonVisiblityState.GetValueOrDefault();
+                basketButton.IsVisible = basketButtonVisiblityState.GetValueOrDefault(basketButton.IsVisible);
             }
         }
     }

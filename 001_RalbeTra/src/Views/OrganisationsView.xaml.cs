@@ -42,8 +42,8 @@ namespace RalbeTra.Views
             }
             else if (e.VerticalDelta < -2)
             {
-                // Before any downward scroll the state is null, so this hides the button.
-                basketButton.IsVisible = basketButtonVisiblityState.GetValueOrDefault();
+                // Before any downward scroll there is no saved state, so the button stays as it is.
+                basketButton.IsVisible = basketButtonVisiblityState.GetValueOrDefault(basketButton.IsVisible);
             }
 
         }

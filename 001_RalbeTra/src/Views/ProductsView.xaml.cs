@@ -40,9 +40,9 @@ namespace RalbeTra.Views
             }
             else if (e.VerticalDelta < -2)
             {
-                // A button never hidden stays false here. Restore needs more upward movement (-2)
+                // A button never hidden stays as it is. Restore needs more upward movement (-2)
                 // than hiding needs downward (0.5).
-                this.basketButton.IsVisible = this.basketButtonVisiblityState.GetValueOrDefault();
+                this.basketButton.IsVisible = this.basketButtonVisiblityState.GetValueOrDefault(this.basketButton.IsVisible);
             }
         }
     }

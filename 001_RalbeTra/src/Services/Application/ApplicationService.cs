@@ -104,7 +104,7 @@ namespace RalbeTra.Services.Application
                 var combinedMenu = new List<MenuSectionDto>();
                 // Inserts the synthetic Home item at the start of the first section. For example,
                 // a first section with 3 items becomes 4 items, with Home at index 0.
-                combinedMenu.AddRange(apiContent?.Content?.Sections);
+                combinedMenu.AddRange(apiContent?.Content?.Sections ?? new MenuSectionDto[0]);
                 // Verify that this is the home menu before adding
                 if (combinedMenu.Count > 0)
                 {

@@ -34,7 +34,7 @@ namespace RalbeTra.Services.Calendar
             {
                 var calendarPermission = Ioc.IoCProvider.Resolve<ICalendarPermission>();
 
-                var success = await calendarPermission.CheckAndRequest().ConfigureAwait(false);
+                var success = await calendarPermission.CheckAndRequest();
 
                 if (!success)
                 {

@@ -67,14 +67,10 @@ namespace RalbeTra.Services.Content
             }
         }
 
-        /// <summary>
-        /// parameters defaults to null but is enumerated to build the key, so callers must pass a
-        /// dictionary, even an empty one.
-        /// </summary>
         public async Task<IEnumerable<EventListItemDto>> Events(Dictionary<string, string> parameters = null, bool forceRefresh = false)
         {
             // 1. Try to serve from cache
-            var cacheKey = "event" + string.Join(",", parameters.Select(kv => kv.Key + "=" + kv.Value).ToArray());
+            var cacheKey = "event" + string.Join(",", (parameters ?? new Dictionary<string, string>()).Select(kv => kv.Key + "=" + kv.Value).ToArray());
             if (Connectivity.NetworkAccess != NetworkAccess.Internet && !cache.IsExpired(cacheKey) && !forceRefresh)
             {
                 return cache.Get<IEnumerable<EventListItemDto>>(cacheKey);
@@ -114,7 +110,7 @@ namespace RalbeTra.Services.Content
         public async Task<IEnumerable<NewsListItemDto>> News(Dictionary<string, string> parameters = null, bool forceRefresh = false)
         {
             // 1. Try to serve from cache
-            var cacheKey = "news" + string.Join(",", parameters.Select(kv => kv.Key + "=" + kv.Value).ToArray());
+            var cacheKey = "news" + string.Join(",", (parameters ?? new Dictionary<string, string>()).Select(kv => kv.Key + "=" + kv.Value).ToArray());
             if (Connectivity.NetworkAccess != NetworkAccess.Internet && !cache.IsExpired(cacheKey) && !forceRefresh)
             {
                 return cache.Get<IEnumerable<NewsListItemDto>>(cacheKey);
@@ -219,7 +215,7 @@ namespace RalbeTra.Services.Content
         public async Task<IEnumerable<OrganisationListItemDto>> Organisations(Dictionary<string, string> parameters = null, bool forceRefresh = false)
         {
             // 1. Try to serve from cache
-            var cacheKey = "organisations" + string.Join(",", parameters.Select(kv => kv.Key + "=" + kv.Value).ToArray());
+            var cacheKey = "organisations" + string.Join(",", (parameters ?? new Dictionary<string, string>()).Select(kv => kv.Key + "=" + kv.Value).ToArray());
             // This check ignores forceRefresh, so when offline a cached organisation list is
             // returned even when a refresh was asked for.
             if (Connectivity.NetworkAccess != NetworkAccess.Internet && !cache.IsExpired(cacheKey))

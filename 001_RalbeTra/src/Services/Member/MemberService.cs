@@ -192,12 +192,18 @@ namespace RalbeTra.Services.Member
                 DeviceType = _deviceInformation.DeviceType
             };
 
-            var response = await _apiService.Api.Logout(member).ConfigureAwait(false);
-
-            // The local session is cleared whatever the server replies, so the user is signed out
-            // on the device even when the call fails.
-            Settings.SessionId = string.Empty;
-            AuthenticatedHttpClientHandler.SessionId = string.Empty;
+            HttpResponseMessage response;
+            try
+            {
+                response = await _apiService.Api.Logout(member).ConfigureAwait(false);
+            }
+            finally
+            {
+                // The local session is cleared whatever the server replies, so the user is signed
+                // out on the device even when the call fails or cannot be sent.
+                Settings.SessionId = string.Empty;
+                AuthenticatedHttpClientHandler.SessionId = string.Empty;
+            }
 
             return response.IsSuccessStatusCode;
         }

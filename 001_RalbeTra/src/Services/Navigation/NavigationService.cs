@@ -13,6 +13,7 @@ using RalbeTra.Common;
 using RalbeTra.Controls;
 using RalbeTra.Ioc;
 using RalbeTra.Models;
+using RalbeTra.Services.Analytic;
 using RalbeTra.ViewModels;
 using RalbeTra.ViewModels.Base;
 using RalbeTra.Views;
@@ -167,7 +168,7 @@ namespace RalbeTra.Services.Navigation
 
                 // A missing "id" or "type" key throws KeyNotFoundException, which the empty catch
                 // swallows, so a malformed link does nothing. An id that is not a positive integer
-                // also does nothing.
+                // also does nothing. Any other failure is reported.
                 try
                 {
                     int.TryParse(queryParameters["id"], out int bundleId);
@@ -200,7 +201,11 @@ namespace RalbeTra.Services.Navigation
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (KeyNotFoundException) { }
+                catch (Exception ex)
+                {
+                    IoCProvider.Resolve<IAnalyticsService>().TrackException(ex);
+                }
             }
         }
 
@@ -239,6 +244,10 @@ namespace RalbeTra.Services.Navigation
                                 await currentNavPage.PushAsync(page).ConfigureAwait(false);
                             }
                         }
+                    }
+                    else if (CurrentApplication.MainPage is NavigationPage navigationPage)
+                    {
+                        await ShowPage(navigationPage, page).ConfigureAwait(false);
                     }
                 });
             }

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using RalbeTra.Common;
+using Xamarin.Forms;
 
 namespace RalbeTra.ViewModels.Base
 {
@@ -25,7 +27,15 @@ namespace RalbeTra.ViewModels.Base
         public override void ViewDisappeared()
         {
             // Leaving without an explicit result completes the caller's wait with the default
-            // value instead of leaving it waiting forever.
+            // value instead of leaving it waiting forever. A page that another page only covers is
+            // still in the navigation stack, and its caller goes on waiting.
+            var mainPage = Application.Current?.MainPage;
+            var shown = mainPage is FlyoutPage flyout ? flyout.Detail : mainPage;
+            if (shown?.Navigation.NavigationStack.Any(p => p.BindingContext == this) == true)
+            {
+                return;
+            }
+
             resultCompletionSource.TrySetResult(default(TResult));
         }
 

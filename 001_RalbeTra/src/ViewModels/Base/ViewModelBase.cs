@@ -36,6 +36,7 @@ namespace RalbeTra.ViewModels.Base
         int basketQuantity;
         string title;
         string busyMessage;
+        readonly EventHandler<ConnectivityChangedEventArgs> connectivityChanged;
 
         /// <summary>
         /// Resolves navigation from the container, so the container must be set up before any view
@@ -48,9 +49,15 @@ namespace RalbeTra.ViewModels.Base
             BackButtonCommand = new AsyncCommand(NavigationService.NavigateBackAsync);
             ShowBasketCommand = new AsyncCommand(ExecuteShowBasketCommand);
 
-            // Subscribes to a static event, which keeps this instance reachable until the
-            // finalizer below removes the handler.
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            // The static event holds only a weak reference to this instance, so a view model that
+            // is no longer used can be collected, and its finalizer below removes the handler.
+            var model = new WeakReference<ViewModelBase>(this);
+            connectivityChanged = (sender, e) =>
+            {
+                if (model.TryGetTarget(out var target))
+                    target.Connectivity_ConnectivityChanged(sender, e);
+            };
+            Connectivity.ConnectivityChanged += connectivityChanged;
 
             // Seeds the flag from current access so the screen is right before the first
             // connectivity change fires.
@@ -59,7 +66,7 @@ namespace RalbeTra.ViewModels.Base
 
         ~ViewModelBase()
         {
-            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged -= connectivityChanged;
         }
 
         public AsyncCommand BackButtonCommand { get; }
@@ -278,9 +285,7 @@ namespace RalbeTra.ViewModels.Base
             try
             {
                 var basketService = IoCProvider.Resolve<IBasketService>();
-                // ConfigureAwait(false) means the properties below may be set off the UI thread.
-                var basketModel = await basketService.LoadBasket(true)
-                    .ConfigureAwait(false);
+                var basketModel = await basketService.LoadBasket(true);
 
                 // A null model or basket gives false here and zero quantity below.
                 BasketHasItems = basketModel?.Basket?.ItemCount > 0;
