@@ -28,10 +28,10 @@ namespace RalbeTra.ViewModels.Base
         {
             // Leaving without an explicit result completes the caller's wait with the default
             // value instead of leaving it waiting forever. A page that another page only covers is
-            // still in the navigation stack, and its caller goes on waiting.
+            // still in the navigation stack below that page, and its caller goes on waiting.
             var mainPage = Application.Current?.MainPage;
-            var shown = mainPage is FlyoutPage flyout ? flyout.Detail : mainPage;
-            if (shown?.Navigation.NavigationStack.Any(p => p.BindingContext == this) == true)
+            var stack = (mainPage is FlyoutPage flyout ? flyout.Detail : mainPage)?.Navigation.NavigationStack;
+            if (stack?.Any(p => p.BindingContext == this) == true && stack.Last().BindingContext != this)
             {
                 return;
             }
