@@ -80,6 +80,7 @@ namespace RalbeTra.Tests
             screen = session.Run("type 3 1357", "tap Submit");
             Assert.StartsWith("== HomeView", screen);
             Assert.True(session.Server.Store.GetMember(3).IsRegistered);
+            Assert.Equal("07700900123", session.Server.Store.GetMember(3).MobileNumber);
 
             session.Restart();
             session.Restart();
